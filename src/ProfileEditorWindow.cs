@@ -1,0 +1,590 @@
+using System;
+using System.CodeDom.Compiler;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.IO;
+
+using System.Resources;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows.Markup;
+using System.Windows.Media.Animation;
+using System.Windows.Media.TextFormatting;
+
+namespace App.Notes
+{
+public sealed class ProfileEditorWindow : Window, IComponentConnector
+{
+	private ProjectManager manager;
+
+	private ListView profileList;
+
+	private List<string> deletedProfiles = new List<string>();
+
+	private bool profilesDeleted;
+
+	private bool orderChanged;
+
+	internal ListView ProfileListView;
+
+	private bool contentLoaded;
+
+	public ProfileEditorWindow(ProjectManager projectManager)
+	{
+		InitializeComponent();
+		manager = projectManager;
+		profileList = (ListView)FindName(StringResolver.zg(-1291546480));
+		base.PreviewKeyDown += Window_PreviewKeyDown;
+		if (manager != null)
+		{
+			manager.ms(this, true);
+		}
+	}
+
+	private void Window_PreviewKeyDown(object sender, KeyEventArgs e)
+	{
+		if (e.Key == Key.Escape)
+		{
+			Close_Click(sender, e);
+		}
+	}
+
+	private void MoveUp_Click(object sender, EventArgs e)
+	{
+		if (profileList.SelectedIndex >= 0)
+		{
+			if (profileList.SelectedIndex == 0)
+			{
+				return;
+			}
+			int selectedIndex = profileList.SelectedIndex;
+			object current = profileList.Items[selectedIndex];
+			object previous = profileList.Items[selectedIndex - 1];
+			profileList.Items[selectedIndex] = previous;
+			profileList.Items[selectedIndex - 1] = current;
+			profileList.SelectedIndex = selectedIndex - 1;
+		}
+		orderChanged = true;
+	}
+
+	private void MoveDown_Click(object sender, EventArgs e)
+	{
+		if (profileList.SelectedIndex >= 0)
+		{
+			if (profileList.SelectedIndex == profileList.Items.Count - 1)
+			{
+				return;
+			}
+			int selectedIndex = profileList.SelectedIndex;
+			object current = profileList.Items[selectedIndex];
+			object next = profileList.Items[selectedIndex + 1];
+			profileList.Items[selectedIndex] = next;
+			profileList.Items[selectedIndex + 1] = current;
+			profileList.SelectedIndex = selectedIndex + 1;
+		}
+		orderChanged = true;
+	}
+
+	private void Save_Click(object sender, EventArgs e)
+	{
+		manager.nk();
+		if (deletedProfiles != null && deletedProfiles.Count > 0)
+		{
+			foreach (string item in deletedProfiles)
+			{
+				manager.bjc().blx(item.Replace(' ', '_'));
+			}
+		}
+		if (profileList.Items.Count == 0)
+		{
+			if (orderChanged)
+			{
+				RewriteProfileOrder();
+			}
+			manager.bjc().blh();
+			manager.my();
+			manager.bjg();
+			manager.mu();
+			manager.mt();
+			manager.mt(manager.m_SelectedTabIndex);
+			if (manager.bjh() != null)
+			{
+				manager.bjh().biv();
+			}
+			manager.m_SelectedProjectComboIndex = 0;
+			manager.mz();
+			Mouse.OverrideCursor = null;
+			Close();
+			return;
+		}
+		Mouse.OverrideCursor = Cursors.Wait;
+		string defaultName = GetDefaultProfileName();
+		bool hasChanges = false;
+		if (HasNewOrEditedProfiles())
+		{
+			hasChanges = true;
+			ClearDefaultFlags();
+		}
+		for (int i = 0; i < profileList.Items.Count; i++)
+		{
+			ProfileItem profile = (ProfileItem)profileList.Items[i];
+			string name = profile.Name.Replace(' ', '_');
+			if (profile.jd() != StringResolver.zg(-1291545626) && profile.jd() != StringResolver.zg(-1291545700))
+			{
+				continue;
+			}
+			string path = profile.Path;
+			if (profile.l1lilliIililI != string.Empty)
+			{
+				path = path + StringResolver.zg(-1291523366) + profile.l1lilliIililI;
+			}
+			if (profile.jd() == StringResolver.zg(-1291545626))
+			{
+				manager.bjc().wp(StringResolver.zg(-1291522653), name, path);
+				if (profile.Default != string.Empty)
+				{
+					manager.my();
+					manager.bjc().wn(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523329), StringResolver.zg(-1291528477), null);
+				}
+				manager.bjc().wn(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523343), profile.Timeout, null);
+				manager.bjc().wn(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523357), profile.jf(), null);
+				manager.bjc().wn(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523448), profile.jh(), null);
+				Mouse.OverrideCursor = null;
+			}
+			else if (profile.jd() == StringResolver.zg(-1291545700))
+			{
+				List<ProfileEntry> list = manager.bjc().blk();
+				string firstValue = string.Empty;
+				manager.bjc().wn(StringResolver.zg(-1291522653), profile.je().Replace(' ', '_'), StringResolver.zg(-1291523411), ref firstValue);
+				string secondValue = string.Empty;
+				manager.bjc().wn(StringResolver.zg(-1291522653), profile.je().Replace(' ', '_'), StringResolver.zg(-1291539705), ref secondValue);
+				if (profile.je() != name)
+				{
+					manager.bjc().wp(profile.je().Replace(' ', '_'), name);
+					string firstPrefix = StringResolver.zg(-1291524061);
+					manager.bjc().wo(firstPrefix + profile.je().Replace(' ', '_'), firstPrefix + name.Replace(' ', '_'));
+					string secondPrefix = StringResolver.zg(-1291523500);
+					manager.bjc().wo(secondPrefix + profile.je().Replace(' ', '_'), secondPrefix + name.Replace(' ', '_'));
+				}
+				manager.bjc().wp(StringResolver.zg(-1291522653), name, path);
+				manager.bjc().wn(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523343), profile.Timeout, null);
+				manager.bjc().wn(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523411), firstValue, null);
+				manager.bjc().wn(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291539705), secondValue, null);
+				manager.bjc().wn(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523357), profile.jf(), null);
+				manager.bjc().wn(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523435), profile.jg(), null);
+				manager.bjc().wn(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523448), profile.jh(), null);
+				{
+					foreach (ProfileEntry entry in list)
+					{
+						if (entry.jj.Replace('_', ' ') == profile.je())
+						{
+							manager.bjc().wn(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523374), entry.jn, null);
+						}
+					}
+					continue;
+				}
+			}
+		}
+		if (hasChanges)
+		{
+			manager.bjc().wn(StringResolver.zg(-1291522653), defaultName.Replace(' ', '_'), StringResolver.zg(-1291523329), StringResolver.zg(-1291528477), null);
+		}
+		RewriteProfileOrder();
+		if (hasChanges || profilesDeleted || orderChanged)
+		{
+			manager.bjc().blh();
+			manager.my();
+			manager.bjg();
+			manager.mu();
+			manager.mt(manager.m_SelectedTabIndex);
+			if (manager.bjh() != null)
+			{
+				manager.bjh().biv();
+			}
+			manager.mz();
+		}
+		manager.m_SelectedProjectComboIndex = 0;
+		Mouse.OverrideCursor = null;
+		Close();
+	}
+
+	private string GetDefaultProfileName()
+	{
+		for (int i = 0; i < profileList.Items.Count; i++)
+		{
+			ProfileItem profile = (ProfileItem)profileList.Items[i];
+			string name = profile.Name.Replace(' ', '_');
+			if (profile.Default != string.Empty)
+			{
+				return name;
+			}
+		}
+		return string.Empty;
+	}
+
+	private void ClearDefaultFlags()
+	{
+		for (int i = 0; i < profileList.Items.Count; i++)
+		{
+			ProfileItem profile = (ProfileItem)profileList.Items[i];
+			if (profile != null)
+			{
+				if (profile.je() != null)
+				{
+					manager.bjc().wn(StringResolver.zg(-1291522653), profile.je().Replace(' ', '_'), StringResolver.zg(-1291523329), string.Empty, null);
+				}
+				else
+				{
+					manager.bjc().wn(StringResolver.zg(-1291522653), profile.Name.Replace(' ', '_'), StringResolver.zg(-1291523329), string.Empty, null);
+				}
+			}
+		}
+	}
+
+	private bool HasNewOrEditedProfiles()
+	{
+		for (int i = 0; i < profileList.Items.Count; i++)
+		{
+			ProfileItem profile = (ProfileItem)profileList.Items[i];
+			if (profile.jd() == StringResolver.zg(-1291545626) || profile.jd() == StringResolver.zg(-1291545700))
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	private void RewriteProfileOrder()
+	{
+		List<ProfileEntry> list = manager.bjc().blk();
+		manager.bjc().wo(StringResolver.zg(-1291522653));
+		for (int i = 0; i < profileList.Items.Count; i++)
+		{
+			ProfileItem profile = (ProfileItem)profileList.Items[i];
+			foreach (ProfileEntry item in list)
+			{
+				if (item.jj == profile.Name.Replace(' ', '_'))
+				{
+					manager.bjc().wp(StringResolver.zg(-1291522653), item.jj.Replace(' ', '_'), item.jk);
+					manager.bjc().wn(StringResolver.zg(-1291522653), item.jj.Replace(' ', '_'), StringResolver.zg(-1291523329), item.jl, null);
+					manager.bjc().wn(StringResolver.zg(-1291522653), item.jj.Replace(' ', '_'), StringResolver.zg(-1291523343), item.jm, null);
+					manager.bjc().wn(StringResolver.zg(-1291522653), item.jj.Replace(' ', '_'), StringResolver.zg(-1291523357), item.jo, null);
+					manager.bjc().wn(StringResolver.zg(-1291522653), item.jj.Replace(' ', '_'), StringResolver.zg(-1291523435), item.jp, null);
+					manager.bjc().wn(StringResolver.zg(-1291522653), item.jj.Replace(' ', '_'), StringResolver.zg(-1291523374), item.jn, null);
+					manager.bjc().wn(StringResolver.zg(-1291522653), item.jj.Replace(' ', '_'), StringResolver.zg(-1291523411), item.jr, null);
+					manager.bjc().wn(StringResolver.zg(-1291522653), item.jj.Replace(' ', '_'), StringResolver.zg(-1291523448), item.jq, null);
+				}
+			}
+		}
+	}
+
+	private void Close_Click(object sender, EventArgs e)
+	{
+		Close();
+	}
+
+	private void Add_Click(object sender, EventArgs e)
+	{
+		ProfileItem profile = new ProfileItem();
+		profile.l1lilliIililI = string.Empty;
+		profile.Name = string.Empty;
+		profile.Path = string.Empty;
+		profile.Timeout = StringResolver.zg(-1291518709);
+		profile.Default = string.Empty;
+		List<string> list = new List<string>();
+		if (profileList.Items.Count != 0)
+		{
+			for (int i = 0; i < profileList.Items.Count; i++)
+			{
+				ProfileItem other = (ProfileItem)profileList.Items[i];
+				list.Add(other.Name);
+			}
+		}
+		profile.jd(StringResolver.zg(-1291545626));
+		ProfileEditDialog dialog = new ProfileEditDialog(ref profile, list);
+		dialog.Owner = this;
+		dialog.Activate();
+		base.Visibility = Visibility.Hidden;
+		dialog.ShowDialog();
+		base.Visibility = Visibility.Visible;
+		_ = profile.Default;
+		bool? dialogResult = dialog.DialogResult;
+		if (!dialogResult.HasValue || dialogResult == true)
+		{
+			if (profile.Default != string.Empty)
+			{
+				for (int j = 0; j < profileList.Items.Count; j++)
+				{
+					((ProfileItem)profileList.Items[j]).Default = string.Empty;
+				}
+			}
+			profileList.Items.Add(profile);
+			profileList.Items.Refresh();
+			Save_Click(sender, e);
+		}
+	}
+
+	private void Edit_Click(object sender, EventArgs e)
+	{
+		if (profileList.SelectedItems.Count == 0)
+		{
+			MessageBox.Show(StringResolver.zg(-1291546435), StringResolver.zg(-1291546274), MessageBoxButton.OK, MessageBoxImage.Asterisk);
+			return;
+		}
+		ProfileItem profile = new ProfileItem();
+		profile.l1lilliIililI = string.Empty;
+		profile.Name = string.Empty;
+		profile.Path = string.Empty;
+		profile.Timeout = StringResolver.zg(-1291518709);
+		profile.Default = string.Empty;
+		if (profileList.Items.Count != 0 && profileList.SelectedItems.Count > 0)
+		{
+			profile = (ProfileItem)profileList.SelectedItem;
+		}
+		List<string> list = new List<string>();
+		if (profileList.Items.Count != 0)
+		{
+			for (int i = 0; i < profileList.Items.Count; i++)
+			{
+				ProfileItem other = (ProfileItem)profileList.Items[i];
+				list.Add(other.Name);
+			}
+		}
+		int selectedIndex = profileList.SelectedIndex;
+		profile.jd(StringResolver.zg(-1291545700));
+		profile.je(profile.Name);
+		ProfileEditDialog dialog = new ProfileEditDialog(ref profile, list);
+		dialog.Owner = this;
+		dialog.Activate();
+		base.Visibility = Visibility.Hidden;
+		dialog.ShowDialog();
+		base.Visibility = Visibility.Visible;
+		string defaultValue = profile.Default;
+		int previousDefaultIndex = -1;
+		for (int j = 0; j < profileList.Items.Count; j++)
+		{
+			if (((ProfileItem)profileList.Items[j]).Default != string.Empty)
+			{
+				previousDefaultIndex = j;
+			}
+		}
+		bool? dialogResult = dialog.DialogResult;
+		if (!dialogResult.HasValue || dialogResult == true)
+		{
+			if (profileList.SelectedItems.Count > 0)
+			{
+				int editIndex = profileList.SelectedIndex;
+				for (int k = 0; k < profileList.Items.Count; k++)
+				{
+					((ProfileItem)profileList.Items[k]).Default = string.Empty;
+				}
+				profile.Default = defaultValue;
+				if (profileList.SelectedItems.Count > 0)
+				{
+					profileList.Items[editIndex] = profile;
+				}
+			}
+			else
+			{
+				profileList.Items.Add(profile);
+			}
+			bool hasDefault = false;
+			for (int l = 0; l < profileList.Items.Count; l++)
+			{
+				if (((ProfileItem)profileList.Items[l]).Default != string.Empty)
+				{
+					hasDefault = true;
+				}
+			}
+			if (!hasDefault)
+			{
+				try
+				{
+					if (previousDefaultIndex != -1 && previousDefaultIndex <= profileList.Items.Count - 1)
+					{
+						((ProfileItem)profileList.Items[previousDefaultIndex]).Default = StringResolver.zg(-1291532781);
+					}
+				}
+				catch (Exception)
+				{
+				}
+			}
+			profileList.Items.Refresh();
+			profileList.SelectedIndex = selectedIndex;
+			profileList.Focus();
+			Save_Click(sender, e);
+		}
+	}
+
+	private void Delete_Click(object sender, EventArgs e)
+	{
+		if (profileList.Items.Count == 0 || profileList.SelectedItems.Count == 0)
+		{
+			MessageBox.Show(StringResolver.zg(-1291546285), StringResolver.zg(-1291546262), MessageBoxButton.OK, MessageBoxImage.Asterisk);
+		}
+		else if (profileList.SelectedItems.Count > 0 && MessageBox.Show(this, StringResolver.zg(-1291546347), StringResolver.zg(-1291546262), MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.No) == MessageBoxResult.Yes)
+		{
+			profilesDeleted = true;
+			ProfileItem profile = (ProfileItem)profileList.Items[profileList.SelectedIndex];
+			if (profile.je() != null && profile.je() != string.Empty)
+			{
+				deletedProfiles.Add(profile.je());
+			}
+			else
+			{
+				deletedProfiles.Add(profile.Name);
+			}
+			profileList.Items.Remove(profileList.SelectedItems[0]);
+		}
+	}
+
+	private void Window_Loaded(object sender, RoutedEventArgs e)
+	{
+		LoadProfiles();
+	}
+
+	private async void LoadProfiles()
+	{
+		string activeProject = string.Empty;
+		ProjectInfo selectedProject = (ProjectInfo)this.manager.m_SelectedProject;
+		if (selectedProject != null)
+		{
+			activeProject = selectedProject.ProjectName;
+		}
+
+		int activeProjectIndex = 0;
+		List<ProfileEntry> projects = this.manager.bjc().blk();
+		foreach (ProfileEntry project in projects)
+		{
+			ProfileItem profile = new ProfileItem();
+			profile.Name = project.jj.Replace('_', ' ');
+			if (project.jl == StringResolver.zg(-1291528477))
+			{
+				profile.Default = StringResolver.zg(-1291532781);
+			}
+			else
+			{
+				profile.Default = string.Empty;
+			}
+			profile.l1lilliIililI = string.Empty;
+			if (project.jk.Contains(StringResolver.zg(-1291523366)))
+			{
+				profile.Path = project.jk.Substring(0, project.jk.IndexOf('*'));
+				string suffix = project.jk.Substring(project.jk.IndexOf('*') + 1);
+				if (suffix != null)
+				{
+					profile.l1lilliIililI = suffix;
+				}
+			}
+			else
+			{
+				profile.Path = project.jk;
+			}
+			if (project.jo == string.Empty || project.jo == null)
+			{
+				profile.jf(string.Empty);
+			}
+			else
+			{
+				profile.jf(project.jo);
+			}
+			if (project.jp == string.Empty || project.jp == null)
+			{
+				profile.jg(string.Empty);
+			}
+			else
+			{
+				profile.jg(project.jp);
+			}
+			if (project.jq == string.Empty || project.jq == null)
+			{
+				profile.jh(string.Empty);
+			}
+			else
+			{
+				profile.jh(project.jq);
+			}
+			if (project.jm == string.Empty || project.jm == null)
+			{
+				profile.Timeout = StringResolver.zg(-1291518709);
+			}
+			else
+			{
+				profile.Timeout = project.jm;
+			}
+			this.profileList.Items.Add(profile);
+			if (profile.Name.Equals(activeProject))
+			{
+				this.profileList.SelectedIndex = activeProjectIndex;
+				this.profileList.ScrollIntoView(this.profileList.SelectedItem);
+			}
+			activeProjectIndex++;
+		}
+
+		await Task.Delay(0);
+	}
+
+	private void ProfileList_MouseDoubleClick(object sender, MouseButtonEventArgs e)
+	{
+		Edit_Click(sender, e);
+	}
+
+	[DebuggerNonUserCode]
+	[GeneratedCode("PresentationBuildTasks", "7.0.13.0")]
+	public void InitializeComponent()
+	{
+		if (!contentLoaded)
+		{
+			contentLoaded = true;
+			Uri resourceLocator = new Uri(StringResolver.zg(-1291546151), UriKind.Relative);
+			Application.LoadComponent(this, resourceLocator);
+		}
+	}
+
+	[GeneratedCode("PresentationBuildTasks", "7.0.13.0")]
+	[DebuggerNonUserCode]
+	[EditorBrowsable(EditorBrowsableState.Never)]
+	void IComponentConnector.Connect(int connectionId, object target)
+	{
+		switch (connectionId)
+		{
+		case 1:
+			((ProfileEditorWindow)target).Loaded += Window_Loaded;
+			break;
+		case 2:
+			((Button)target).Click += Save_Click;
+			break;
+		case 3:
+			((Button)target).Click += Close_Click;
+			break;
+		case 4:
+			((Button)target).Click += Add_Click;
+			break;
+		case 5:
+			((Button)target).Click += Edit_Click;
+			break;
+		case 6:
+			((Button)target).Click += Delete_Click;
+			break;
+		case 7:
+			((Button)target).Click += MoveUp_Click;
+			break;
+		case 8:
+			((Button)target).Click += MoveDown_Click;
+			break;
+		case 9:
+			ProfileListView = (ListView)target;
+			ProfileListView.MouseDoubleClick += ProfileList_MouseDoubleClick;
+			break;
+		default:
+			contentLoaded = true;
+			break;
+		}
+	}
+}
+}
