@@ -56,11 +56,9 @@ namespace App.Notes
                     gitConfigBox.Text = profile.GitPreferences;
 
                 }
-                // The global option ticks only on "YES", but saving writes "-c" or empty, so a
-                // saved profile reads back unchecked.
                 if (profile != null && profile.GlobalGitOption() != null)
                 {
-                    if (profile.GlobalGitOption().ToUpper().Equals("YES"))
+                    if (profile.GlobalGitOption().Equals("-c"))
                         globalGitCheck.IsChecked = true;
                     else
                         globalGitCheck.IsChecked = false;

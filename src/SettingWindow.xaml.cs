@@ -1,4 +1,3 @@
-using FontAwesome5;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -23,38 +22,9 @@ namespace App.Notes
         ProjectManager _ManMenu;
         List<AccountEntry> _PowerCommands;
         List<AccountEntry> _DeleteList;
-        TextBox txtSmtpServer;
-        TextBox txtSmtpPort;
-        CheckBox chkSmtpActive;
-        TextBox txtHideSmtpClientAccount;
-        TextBox txtSmtpAccount;
-        PasswordBox pswSmtpPassword;
-        PasswordBox pswHideSmtpPassword;
         string _SmtpPassword = string.Empty;
-        CheckBox ckbSmtpEnableLog;
-        CheckBox ckbShowOnlyList;
-        CheckBox ckbCopyCommand;
-        RadioButton rdoRun;
-        RadioButton rdoNotRun;
-        TextBox txtSearch;
-        Button btnSearchFile;
-        TextBox txtSearchCommand;
-        TextBox txtSearchKey;
         CheckBox ckbAllowHotKey;
         CheckBox ckbAllowCMD;
-        CheckBox ckbAllowBatch;
-        CheckBox ckbRunAdmin;
-        ListView lstValue;
-        TextBox txtCommand;
-        TextBox txtDescription;
-        TextBox txtRemark;
-        TextBox txtIncommand;
-        TextBox txtInRegKey;
-        TextBox txtSearchFilePath;
-        TextBox txtSearchFile;
-        TextBox txtInReadme;
-        TextBox txtInRegValue;
-        TextBox txtIncommandSetting;
 
         string SearchFolder = "";
         string SearchCommand = "";
@@ -838,7 +808,7 @@ namespace App.Notes
 
         private void btnHomepage_Click(object sender, RoutedEventArgs e)
         {
-            Process.Start("cmd", _ManMenu.AppInfo.GetHomepage() + "/wiki");
+            ProjectManager.OpenUrl(_ManMenu.AppInfo.GetHomepage() + "/wiki");
         }
 
         /// <summary>

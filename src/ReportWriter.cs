@@ -1,0 +1,33 @@
+using System.Net;
+
+namespace App.Notes;
+
+/// <summary>
+/// Builds the HTML of a change log report line by line. Only values are HTML-encoded; the
+/// other parts are the caller's markup.
+/// </summary>
+public sealed class ReportWriter
+{
+    public void yn(ref string html, string text)
+    {
+        html += text + "<br/>";
+    }
+
+    public void yn(ref string html)
+    {
+        yn(ref html, string.Empty);
+    }
+
+    public void yo(ref string html)
+    {
+        html += "<hr/>";
+    }
+
+    /// <summary>
+    /// A row: the label, then the value between open and close, then the suffix.
+    /// </summary>
+    public void ym(ref string html, string label, string value, string suffix, string open, string close)
+    {
+        yn(ref html, label + open + WebUtility.HtmlEncode(value) + close + suffix);
+    }
+}

@@ -1,0 +1,219 @@
+namespace App.Notes.Tests;
+
+/// <summary>
+/// The store calls of ProfileEditorWindow and NoteEditorWindow, made as the windows make them,
+/// and what the ProjectManager reloads from them.
+/// </summary>
+public class ProfileTests
+{
+    private static readonly string Section = StringResolver.zg(-1291522653);
+
+    private static readonly string Added = StringResolver.zg(-1291545626);
+
+    private static readonly string Edited = StringResolver.zg(-1291545700);
+
+    private static readonly string Yes = StringResolver.zg(-1291528477);
+
+    private static string Attribute(int id)
+    {
+        return StringResolver.zg(id);
+    }
+
+    /// <summary>
+    /// ProfileEditorWindow.LoadProfiles: the window's list, each time it opens.
+    /// </summary>
+    private static List<ProfileItem> Open(ProjectManager manager)
+    {
+        return manager.bjc().blk().Select(p =>
+        {
+            ProfileItem item = new ProfileItem { Name = p.jj.Replace('_', ' '), Path = p.jk, l1lilliIililI = string.Empty, Timeout = p.jm };
+            item.Default = p.jl == Yes ? StringResolver.zg(-1291532781) : string.Empty;
+            item.jf(p.jo);
+            item.jg(p.jp);
+            item.jh(p.jq);
+            return item;
+        }).ToList();
+    }
+
+    /// <summary>
+    /// A profile as ProfileEditDialog.OnSaveClick leaves it.
+    /// </summary>
+    private static ProfileItem Dialog(ProfileItem profile, string name, string path, bool isDefault, string git)
+    {
+        profile.Name = name;
+        profile.Path = path;
+        profile.Default = isDefault ? "YES" : string.Empty;
+        profile.GitPreferences = git;
+        profile.GlobalGitOption("-c");
+        profile.Timeout = "10";
+        profile.l1lilliIililI ??= string.Empty;
+        return profile;
+    }
+
+    /// <summary>
+    /// ProfileEditorWindow.Save_Click with RewriteProfileOrder, for a list that is not empty.
+    /// </summary>
+    private static void Save(ProjectManager manager, List<ProfileItem> items, List<string> deleted)
+    {
+        SettingsStore store = manager.bjc();
+        manager.nk();
+        deleted.ForEach(name => store.blx(name.Replace(' ', '_')));
+        string defaultName = items.FirstOrDefault(p => p.Default != string.Empty)?.Name.Replace(' ', '_') ?? string.Empty;
+        bool hasChanges = items.Any(p => p.jd() == Added || p.jd() == Edited);
+        if (hasChanges)
+        {
+            items.ForEach(p => store.wn(Section, (p.je() ?? p.Name).Replace(' ', '_'), Attribute(-1291523329), string.Empty, null));
+        }
+        foreach (ProfileItem profile in items)
+        {
+            string name = profile.Name.Replace(' ', '_');
+            if (profile.jd() == Added)
+            {
+                store.wp(Section, name, profile.Path);
+                if (profile.Default != string.Empty)
+                {
+                    manager.my();
+                    store.wn(Section, name, Attribute(-1291523329), Yes, null);
+                }
+                store.wn(Section, name, Attribute(-1291523343), profile.Timeout, null);
+                store.wn(Section, name, Attribute(-1291523357), profile.jf(), null);
+                store.wn(Section, name, Attribute(-1291523448), profile.jh(), null);
+            }
+            else if (profile.jd() == Edited)
+            {
+                List<ProfileEntry> list = store.blk();
+                string old = profile.je().Replace(' ', '_');
+                string firstValue = string.Empty;
+                store.wn(Section, old, Attribute(-1291523411), ref firstValue);
+                string secondValue = string.Empty;
+                store.wn(Section, old, Attribute(-1291539705), ref secondValue);
+                if (profile.je() != name)
+                {
+                    store.wp(old, name);
+                    store.wo(Attribute(-1291524061) + old, Attribute(-1291524061) + name);
+                    store.wo(Attribute(-1291523500) + old, Attribute(-1291523500) + name);
+                }
+                store.wp(Section, name, profile.Path);
+                store.wn(Section, name, Attribute(-1291523343), profile.Timeout, null);
+                store.wn(Section, name, Attribute(-1291523411), firstValue, null);
+                store.wn(Section, name, Attribute(-1291539705), secondValue, null);
+                store.wn(Section, name, Attribute(-1291523357), profile.jf(), null);
+                store.wn(Section, name, Attribute(-1291523435), profile.jg(), null);
+                store.wn(Section, name, Attribute(-1291523448), profile.jh(), null);
+                list.Where(e => e.jj.Replace('_', ' ') == profile.je()).ToList().ForEach(e => store.wn(Section, name, Attribute(-1291523374), e.jn, null));
+            }
+        }
+        if (hasChanges)
+        {
+            store.wn(Section, defaultName, Attribute(-1291523329), Yes, null);
+        }
+        List<ProfileEntry> stored = store.blk();
+        store.wo(Section);
+        foreach (ProfileEntry item in items.SelectMany(p => stored.Where(e => e.jj == p.Name.Replace(' ', '_'))))
+        {
+            store.wp(Section, item.jj, item.jk);
+            store.wn(Section, item.jj, Attribute(-1291523329), item.jl, null);
+            store.wn(Section, item.jj, Attribute(-1291523343), item.jm, null);
+            store.wn(Section, item.jj, Attribute(-1291523357), item.jo, null);
+            store.wn(Section, item.jj, Attribute(-1291523435), item.jp, null);
+            store.wn(Section, item.jj, Attribute(-1291523374), item.jn, null);
+            store.wn(Section, item.jj, Attribute(-1291523411), item.jr, null);
+            store.wn(Section, item.jj, Attribute(-1291523448), item.jq, null);
+        }
+        store.blh();
+        manager.my();
+        manager.bjg();
+    }
+
+    private static List<string> Reload(string path)
+    {
+        ProjectManager manager = new ProjectManager(path);
+        manager.bjg();
+        return manager.Projects.Select(p => p.gs()).Append(((ProjectInfo)manager.m_SelectedProject).gs()).ToList();
+    }
+
+    [Fact]
+    public void AddedRenamedAndDeletedProfilesComeBackInOrder()
+    {
+        string path = TempSettings.NewPath();
+        ProjectManager manager = new ProjectManager(path);
+        ProfileItem alpha = Dialog(new ProfileItem(), "Alpha One", "/src/alpha", true, "user.name=a");
+        alpha.jd(Added);
+        Save(manager, Open(manager).Append(alpha).ToList(), new List<string>());
+        ProfileItem beta = Dialog(new ProfileItem(), "Beta", "/src/beta", false, string.Empty);
+        beta.jd(Added);
+        Save(manager, Open(manager).Append(beta).ToList(), new List<string>());
+        Assert.Equal(new[] { "Alpha_One", "Beta", "Alpha_One" }, Reload(path));
+
+        // Edit_Click: the name before the edit is kept with je.
+        List<ProfileItem> items = Open(manager);
+        items[0].jd(Edited);
+        items[0].je(items[0].Name);
+        Dialog(items[0], "Gamma", "/src/gamma", true, "user.name=g");
+        Save(manager, items, new List<string>());
+        Assert.Equal(new[] { "Gamma", "Beta", "Gamma" }, Reload(path));
+        Assert.True(File.Exists(path + ".bak"));
+
+        items = Open(manager);
+        Save(manager, items.Take(1).ToList(), new List<string> { items[1].Name });
+        ProfileEntry gamma = Assert.Single(manager.bjc().blk());
+        Assert.Equal(new[] { "Gamma", "/src/gamma", Yes, "10", "user.name=g", "-c" }, new[] { gamma.jj, gamma.jk, gamma.jl, gamma.jm, gamma.jo, gamma.jp });
+        Assert.Equal(new[] { "Gamma", "Gamma" }, Reload(path));
+    }
+
+    [Fact]
+    public void ReloadKeepsTheChosenProjectElseTakesTheDefaultElseTheFirst()
+    {
+        ProjectManager manager = new ProjectManager(TempSettings.NewPath());
+        foreach (string name in new[] { "One", "Two", "Three" })
+        {
+            manager.bjc().wp(Section, name, "/" + name);
+        }
+        manager.bjg();
+        Assert.Equal("One", ((ProjectInfo)manager.m_SelectedProject).gs());
+
+        manager.bjc().wn(Section, "Two", Attribute(-1291523329), Yes, null);
+        manager.m_SelectedProject = manager.Projects[2];
+        manager.bjg();
+        Assert.Equal("Three", ((ProjectInfo)manager.m_SelectedProject).gs());
+
+        manager.my();
+        manager.bjg();
+        Assert.Equal("Two", ((ProjectInfo)manager.m_SelectedProject).gs());
+    }
+
+    [Fact]
+    public void NoteAndPinAreStoredOnTheChosenProject()
+    {
+        string path = TempSettings.NewPath();
+        ProjectManager manager = new ProjectManager(path);
+        manager.bjc().wp(Section, "My_Repo", "/src/repo");
+        manager.bjg();
+
+        // NoteEditorWindow.SaveNote with text in the box, then SavePinState from the check box.
+        ProjectInfo project = (ProjectInfo)manager.m_SelectedProject;
+        string note = "<Section><Paragraph>Call <Hyperlink NavigateUri=\"https://example.com\">back</Hyperlink></Paragraph></Section>";
+        manager.bjc().wn(Section, project.gs(), Attribute(-1291523374), note, (ProfileOptions)null);
+        project.gx(note);
+        manager.m_SelectedProject = project;
+        manager.bjc().wn(Section, ((ProjectInfo)manager.m_SelectedProject).gs(), Attribute(-1291523448), Yes, (ProfileOptions)null);
+        manager.GetSettings().Save();
+
+        ProjectManager reopened = new ProjectManager(path);
+        reopened.bjg();
+        Assert.Equal("My Repo", ((ProjectInfo)reopened.m_SelectedProject).ProjectName);
+        Assert.Equal(note, ((ProjectInfo)reopened.m_SelectedProject).gx());
+        string pin = string.Empty;
+        reopened.bjc().wn(Section, "My_Repo", Attribute(-1291523448), ref pin);
+        Assert.Equal(Yes, pin);
+        string unset = "as it was";
+        reopened.bjc().wn(Section, "My_Repo", Attribute(-1291539705), ref unset);
+        Assert.Equal("as it was", unset);
+
+        // SaveNote with an empty box: the cleared note is kept aside first.
+        reopened.bkw(Attribute(-1291523374), note);
+        reopened.bjc().wn(Section, "My_Repo", Attribute(-1291523374), string.Empty, (ProfileOptions)null);
+        Assert.Equal(string.Empty, reopened.bjc().blk()[0].jn);
+        Assert.Equal(note, reopened.bjc().GetValue("Backup", Attribute(-1291523374)));
+    }
+}
