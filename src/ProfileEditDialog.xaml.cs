@@ -182,7 +182,7 @@ namespace App.Notes
         }
         private void OnBrowseClick(object sender, RoutedEventArgs e)
         {
-            System.Windows.Forms.FolderBrowserDialog dialog = 
+            using System.Windows.Forms.FolderBrowserDialog dialog = 
                 new System.Windows.Forms.FolderBrowserDialog();
             dialog.RootFolder = 
                 System.Environment.SpecialFolder.Desktop;

@@ -153,6 +153,7 @@ public sealed class ProfileEditorWindow : Window, IComponentConnector
 				}
 				manager.bjc().wn(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523343), profile.Timeout, null);
 				manager.bjc().wn(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523357), profile.jf(), null);
+				manager.bjc().wn(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523435), profile.jg(), null);
 				manager.bjc().wn(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523448), profile.jh(), null);
 				Mouse.OverrideCursor = null;
 			}
@@ -186,6 +187,7 @@ public sealed class ProfileEditorWindow : Window, IComponentConnector
 							manager.bjc().wn(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523374), entry.jn, null);
 						}
 					}
+					profile.je(profile.Name);
 					continue;
 				}
 			}
@@ -277,6 +279,7 @@ public sealed class ProfileEditorWindow : Window, IComponentConnector
 					manager.bjc().wn(StringResolver.zg(-1291522653), item.jj.Replace(' ', '_'), StringResolver.zg(-1291523435), item.jp, null);
 					manager.bjc().wn(StringResolver.zg(-1291522653), item.jj.Replace(' ', '_'), StringResolver.zg(-1291523374), item.jn, null);
 					manager.bjc().wn(StringResolver.zg(-1291522653), item.jj.Replace(' ', '_'), StringResolver.zg(-1291523411), item.jr, null);
+					manager.bjc().wn(StringResolver.zg(-1291522653), item.jj.Replace(' ', '_'), StringResolver.zg(-1291539705), item.js, null);
 					manager.bjc().wn(StringResolver.zg(-1291522653), item.jj.Replace(' ', '_'), StringResolver.zg(-1291523448), item.jq, null);
 				}
 			}
@@ -418,6 +421,10 @@ public sealed class ProfileEditorWindow : Window, IComponentConnector
 			profileList.SelectedIndex = selectedIndex;
 			profileList.Focus();
 			Save_Click(sender, e);
+		}
+		else
+		{
+			profile.Name = profile.je();
 		}
 	}
 

@@ -2,7 +2,7 @@ namespace App.Notes;
 
 /// <summary>
 /// One stored profile as SettingsStore.blk() reads it: jj is its key, jk its value (the path),
-/// and jl to jr the attributes ProfileEditorWindow.RewriteProfileOrder writes back from them.
+/// and jl to js the attributes ProfileEditorWindow.RewriteProfileOrder writes back from them.
 /// </summary>
 public sealed class ProfileEntry
 {
@@ -15,4 +15,5 @@ public sealed class ProfileEntry
     public string jp;
     public string jq;
     public string jr;
+    public string js;
 }

@@ -158,7 +158,8 @@ public sealed class SettingsStore
             jo = Read(item, -1291523357),
             jp = Read(item, -1291523435),
             jq = Read(item, -1291523448),
-            jr = Read(item, -1291523411)
+            jr = Read(item, -1291523411),
+            js = Read(item, -1291539705)
         }).ToList();
     }
 

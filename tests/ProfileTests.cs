@@ -77,6 +77,7 @@ public class ProfileTests
                 }
                 store.wn(Section, name, Attribute(-1291523343), profile.Timeout, null);
                 store.wn(Section, name, Attribute(-1291523357), profile.jf(), null);
+                store.wn(Section, name, Attribute(-1291523435), profile.jg(), null);
                 store.wn(Section, name, Attribute(-1291523448), profile.jh(), null);
             }
             else if (profile.jd() == Edited)
@@ -101,6 +102,7 @@ public class ProfileTests
                 store.wn(Section, name, Attribute(-1291523435), profile.jg(), null);
                 store.wn(Section, name, Attribute(-1291523448), profile.jh(), null);
                 list.Where(e => e.jj.Replace('_', ' ') == profile.je()).ToList().ForEach(e => store.wn(Section, name, Attribute(-1291523374), e.jn, null));
+                profile.je(profile.Name);
             }
         }
         if (hasChanges)
@@ -118,6 +120,7 @@ public class ProfileTests
             store.wn(Section, item.jj, Attribute(-1291523435), item.jp, null);
             store.wn(Section, item.jj, Attribute(-1291523374), item.jn, null);
             store.wn(Section, item.jj, Attribute(-1291523411), item.jr, null);
+            store.wn(Section, item.jj, Attribute(-1291539705), item.js, null);
             store.wn(Section, item.jj, Attribute(-1291523448), item.jq, null);
         }
         store.blh();
@@ -144,12 +147,17 @@ public class ProfileTests
         beta.jd(Added);
         Save(manager, Open(manager).Append(beta).ToList(), new List<string>());
         Assert.Equal(new[] { "Alpha_One", "Beta", "Alpha_One" }, Reload(path));
+        Assert.Equal("-c", manager.bjc().blk()[1].jp);
 
-        // Edit_Click: the name before the edit is kept with je.
+        // Edit_Click: the name before the edit is kept with je; a second save in the same window
+        // keeps the values that only the edit carries over.
+        manager.bjc().wn(Section, "Alpha_One", Attribute(-1291523411), "first", null);
+        manager.bjc().wn(Section, "Alpha_One", Attribute(-1291539705), "second", null);
         List<ProfileItem> items = Open(manager);
         items[0].jd(Edited);
         items[0].je(items[0].Name);
         Dialog(items[0], "Gamma", "/src/gamma", true, "user.name=g");
+        Save(manager, items, new List<string>());
         Save(manager, items, new List<string>());
         Assert.Equal(new[] { "Gamma", "Beta", "Gamma" }, Reload(path));
         Assert.True(File.Exists(path + ".bak"));
@@ -157,7 +165,7 @@ public class ProfileTests
         items = Open(manager);
         Save(manager, items.Take(1).ToList(), new List<string> { items[1].Name });
         ProfileEntry gamma = Assert.Single(manager.bjc().blk());
-        Assert.Equal(new[] { "Gamma", "/src/gamma", Yes, "10", "user.name=g", "-c" }, new[] { gamma.jj, gamma.jk, gamma.jl, gamma.jm, gamma.jo, gamma.jp });
+        Assert.Equal(new[] { "Gamma", "/src/gamma", Yes, "10", "user.name=g", "-c", "first", "second" }, new[] { gamma.jj, gamma.jk, gamma.jl, gamma.jm, gamma.jo, gamma.jp, gamma.jr, gamma.js });
         Assert.Equal(new[] { "Gamma", "Gamma" }, Reload(path));
     }
 
