@@ -77,7 +77,7 @@ public sealed partial class ChangeLogWindow : Window
             {
                 Entries.Clear();
             }
-            XDocument xDocument = projectManager.bjc().blm();
+            XDocument xDocument = projectManager.GetSettings().ReadChangeLog();
             // Every element that has children is treated as a parent, so entries are taken from
             // each nesting level, not just the root.
             foreach (XElement parent in xDocument.Descendants())

@@ -12,7 +12,7 @@ public sealed partial class NoteEditorWindow : Window
 {
     /// <summary>
     /// Shared with ChangeLogWindow through the same manager type; supplies settings storage via
-    /// bjc() and the selected project.
+    /// GetSettings() and the selected project.
     /// </summary>
     private ProjectManager projectManager;
 
@@ -52,14 +52,14 @@ public sealed partial class NoteEditorWindow : Window
         NoteBox.AddHandler(Hyperlink.RequestNavigateEvent, new RequestNavigateEventHandler(OnRequestNavigate));
         // A fixed page width of 1000 keeps long lines from wrapping to the box width.
         NoteBox.Document.PageWidth = 1000.0;
-        string text = projectManager.bjc().wn(StringResolver.zg(-1291523720), StringResolver.zg(-1291526391));
+        string text = projectManager.GetSettings().GetValue(StringResolver.zg(-1291523720), StringResolver.zg(-1291526391));
         if (!string.IsNullOrEmpty(text))
         {
             // double.Parse throws on a non-numeric stored value, and nothing here catches it, so
             // the window fails to open.
             NoteBox.FontSize = double.Parse(text);
         }
-        if (projectManager.bjc().wn(StringResolver.zg(-1291523720), StringResolver.zg(-1291528449)).Equals(StringResolver.zg(-1291528477)))
+        if (projectManager.GetSettings().GetValue(StringResolver.zg(-1291523720), StringResolver.zg(-1291528449)).Equals(StringResolver.zg(-1291528477)))
         {
             NoteBox.SpellCheck.IsEnabled = true;
         }
@@ -71,7 +71,7 @@ public sealed partial class NoteEditorWindow : Window
         string value = string.Empty;
         // If nothing is stored for this project, value stays empty and the check box keeps its
         // XAML default.
-        projectManager.bjc().wn(StringResolver.zg(-1291522653), m_SelectedProject.gs(), StringResolver.zg(-1291523448), ref value);
+        projectManager.GetSettings().ReadAttribute(StringResolver.zg(-1291522653), m_SelectedProject.gs(), StringResolver.zg(-1291523448), ref value);
         if (!string.IsNullOrEmpty(value))
         {
             if (value.ToUpper().Equals(StringResolver.zg(-1291518597)))
@@ -113,14 +113,14 @@ public sealed partial class NoteEditorWindow : Window
         if (projectManager.ms(NoteBox))
         {
             projectManager.bkw(StringResolver.zg(-1291523374), noteText);
-            projectManager.bjc().wn(StringResolver.zg(-1291522653), projectId, StringResolver.zg(-1291523374), string.Empty, (ProfileOptions)null);
+            projectManager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), projectId, StringResolver.zg(-1291523374), string.Empty, (ProfileOptions)null);
             m_SelectedProject.gx(string.Empty);
             projectManager.m_SelectedProject = m_SelectedProject;
         }
         else
         {
             projectManager.ms(StringResolver.zg(-1291523374), ref noteText, NoteBox);
-            projectManager.bjc().wn(StringResolver.zg(-1291522653), projectId, StringResolver.zg(-1291523374), noteText, (ProfileOptions)null);
+            projectManager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), projectId, StringResolver.zg(-1291523374), noteText, (ProfileOptions)null);
             m_SelectedProject.gx(noteText);
             projectManager.m_SelectedProject = m_SelectedProject;
         }
@@ -252,6 +252,6 @@ public sealed partial class NoteEditorWindow : Window
     private void SavePinState(string value)
     {
         string selectedProjectId = ((ProjectInfo)projectManager.m_SelectedProject).gs();
-        projectManager.bjc().wn(StringResolver.zg(-1291522653), selectedProjectId, StringResolver.zg(-1291523448), value, (ProfileOptions)null);
+        projectManager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), selectedProjectId, StringResolver.zg(-1291523448), value, (ProfileOptions)null);
     }
 }

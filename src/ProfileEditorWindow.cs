@@ -97,7 +97,7 @@ public sealed class ProfileEditorWindow : Window, IComponentConnector
 		{
 			foreach (string item in deletedProfiles)
 			{
-				manager.bjc().blx(item.Replace(' ', '_'));
+				manager.GetSettings().DeleteProfile(item.Replace(' ', '_'));
 			}
 		}
 		if (profileList.Items.Count == 0)
@@ -106,7 +106,7 @@ public sealed class ProfileEditorWindow : Window, IComponentConnector
 			{
 				RewriteProfileOrder();
 			}
-			manager.bjc().blh();
+			manager.GetSettings().Save();
 			manager.my();
 			manager.bjg();
 			manager.mu();
@@ -145,46 +145,46 @@ public sealed class ProfileEditorWindow : Window, IComponentConnector
 			}
 			if (profile.jd() == StringResolver.zg(-1291545626))
 			{
-				manager.bjc().wp(StringResolver.zg(-1291522653), name, path);
+				manager.GetSettings().SetValue(StringResolver.zg(-1291522653), name, path);
 				if (profile.Default != string.Empty)
 				{
 					manager.my();
-					manager.bjc().wn(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523329), StringResolver.zg(-1291528477), null);
+					manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523329), StringResolver.zg(-1291528477), null);
 				}
-				manager.bjc().wn(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523343), profile.Timeout, null);
-				manager.bjc().wn(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523357), profile.jf(), null);
-				manager.bjc().wn(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523435), profile.jg(), null);
-				manager.bjc().wn(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523448), profile.jh(), null);
+				manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523343), profile.Timeout, null);
+				manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523357), profile.jf(), null);
+				manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523435), profile.jg(), null);
+				manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523448), profile.jh(), null);
 				Mouse.OverrideCursor = null;
 			}
 			else if (profile.jd() == StringResolver.zg(-1291545700))
 			{
-				List<ProfileEntry> list = manager.bjc().blk();
+				List<ProfileEntry> list = manager.GetSettings().ReadProfiles();
 				string firstValue = string.Empty;
-				manager.bjc().wn(StringResolver.zg(-1291522653), profile.je().Replace(' ', '_'), StringResolver.zg(-1291523411), ref firstValue);
+				manager.GetSettings().ReadAttribute(StringResolver.zg(-1291522653), profile.je().Replace(' ', '_'), StringResolver.zg(-1291523411), ref firstValue);
 				string secondValue = string.Empty;
-				manager.bjc().wn(StringResolver.zg(-1291522653), profile.je().Replace(' ', '_'), StringResolver.zg(-1291539705), ref secondValue);
+				manager.GetSettings().ReadAttribute(StringResolver.zg(-1291522653), profile.je().Replace(' ', '_'), StringResolver.zg(-1291539705), ref secondValue);
 				if (profile.je() != name)
 				{
-					manager.bjc().wp(profile.je().Replace(' ', '_'), name);
+					manager.GetSettings().RenameProfile(profile.je().Replace(' ', '_'), name);
 					string firstPrefix = StringResolver.zg(-1291524061);
-					manager.bjc().wo(firstPrefix + profile.je().Replace(' ', '_'), firstPrefix + name.Replace(' ', '_'));
+					manager.GetSettings().RenameSection(firstPrefix + profile.je().Replace(' ', '_'), firstPrefix + name.Replace(' ', '_'));
 					string secondPrefix = StringResolver.zg(-1291523500);
-					manager.bjc().wo(secondPrefix + profile.je().Replace(' ', '_'), secondPrefix + name.Replace(' ', '_'));
+					manager.GetSettings().RenameSection(secondPrefix + profile.je().Replace(' ', '_'), secondPrefix + name.Replace(' ', '_'));
 				}
-				manager.bjc().wp(StringResolver.zg(-1291522653), name, path);
-				manager.bjc().wn(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523343), profile.Timeout, null);
-				manager.bjc().wn(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523411), firstValue, null);
-				manager.bjc().wn(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291539705), secondValue, null);
-				manager.bjc().wn(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523357), profile.jf(), null);
-				manager.bjc().wn(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523435), profile.jg(), null);
-				manager.bjc().wn(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523448), profile.jh(), null);
+				manager.GetSettings().SetValue(StringResolver.zg(-1291522653), name, path);
+				manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523343), profile.Timeout, null);
+				manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523411), firstValue, null);
+				manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291539705), secondValue, null);
+				manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523357), profile.jf(), null);
+				manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523435), profile.jg(), null);
+				manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523448), profile.jh(), null);
 				{
 					foreach (ProfileEntry entry in list)
 					{
 						if (entry.jj.Replace('_', ' ') == profile.je())
 						{
-							manager.bjc().wn(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523374), entry.jn, null);
+							manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523374), entry.jn, null);
 						}
 					}
 					profile.je(profile.Name);
@@ -194,12 +194,12 @@ public sealed class ProfileEditorWindow : Window, IComponentConnector
 		}
 		if (hasChanges)
 		{
-			manager.bjc().wn(StringResolver.zg(-1291522653), defaultName.Replace(' ', '_'), StringResolver.zg(-1291523329), StringResolver.zg(-1291528477), null);
+			manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), defaultName.Replace(' ', '_'), StringResolver.zg(-1291523329), StringResolver.zg(-1291528477), null);
 		}
 		RewriteProfileOrder();
 		if (hasChanges || profilesDeleted || orderChanged)
 		{
-			manager.bjc().blh();
+			manager.GetSettings().Save();
 			manager.my();
 			manager.bjg();
 			manager.mu();
@@ -238,11 +238,11 @@ public sealed class ProfileEditorWindow : Window, IComponentConnector
 			{
 				if (profile.je() != null)
 				{
-					manager.bjc().wn(StringResolver.zg(-1291522653), profile.je().Replace(' ', '_'), StringResolver.zg(-1291523329), string.Empty, null);
+					manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), profile.je().Replace(' ', '_'), StringResolver.zg(-1291523329), string.Empty, null);
 				}
 				else
 				{
-					manager.bjc().wn(StringResolver.zg(-1291522653), profile.Name.Replace(' ', '_'), StringResolver.zg(-1291523329), string.Empty, null);
+					manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), profile.Name.Replace(' ', '_'), StringResolver.zg(-1291523329), string.Empty, null);
 				}
 			}
 		}
@@ -263,8 +263,8 @@ public sealed class ProfileEditorWindow : Window, IComponentConnector
 
 	private void RewriteProfileOrder()
 	{
-		List<ProfileEntry> list = manager.bjc().blk();
-		manager.bjc().wo(StringResolver.zg(-1291522653));
+		List<ProfileEntry> list = manager.GetSettings().ReadProfiles();
+		manager.GetSettings().ClearSection(StringResolver.zg(-1291522653));
 		for (int i = 0; i < profileList.Items.Count; i++)
 		{
 			ProfileItem profile = (ProfileItem)profileList.Items[i];
@@ -272,15 +272,15 @@ public sealed class ProfileEditorWindow : Window, IComponentConnector
 			{
 				if (item.jj == profile.Name.Replace(' ', '_'))
 				{
-					manager.bjc().wp(StringResolver.zg(-1291522653), item.jj.Replace(' ', '_'), item.jk);
-					manager.bjc().wn(StringResolver.zg(-1291522653), item.jj.Replace(' ', '_'), StringResolver.zg(-1291523329), item.jl, null);
-					manager.bjc().wn(StringResolver.zg(-1291522653), item.jj.Replace(' ', '_'), StringResolver.zg(-1291523343), item.jm, null);
-					manager.bjc().wn(StringResolver.zg(-1291522653), item.jj.Replace(' ', '_'), StringResolver.zg(-1291523357), item.jo, null);
-					manager.bjc().wn(StringResolver.zg(-1291522653), item.jj.Replace(' ', '_'), StringResolver.zg(-1291523435), item.jp, null);
-					manager.bjc().wn(StringResolver.zg(-1291522653), item.jj.Replace(' ', '_'), StringResolver.zg(-1291523374), item.jn, null);
-					manager.bjc().wn(StringResolver.zg(-1291522653), item.jj.Replace(' ', '_'), StringResolver.zg(-1291523411), item.jr, null);
-					manager.bjc().wn(StringResolver.zg(-1291522653), item.jj.Replace(' ', '_'), StringResolver.zg(-1291539705), item.js, null);
-					manager.bjc().wn(StringResolver.zg(-1291522653), item.jj.Replace(' ', '_'), StringResolver.zg(-1291523448), item.jq, null);
+					manager.GetSettings().SetValue(StringResolver.zg(-1291522653), item.jj.Replace(' ', '_'), item.jk);
+					manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), item.jj.Replace(' ', '_'), StringResolver.zg(-1291523329), item.jl, null);
+					manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), item.jj.Replace(' ', '_'), StringResolver.zg(-1291523343), item.jm, null);
+					manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), item.jj.Replace(' ', '_'), StringResolver.zg(-1291523357), item.jo, null);
+					manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), item.jj.Replace(' ', '_'), StringResolver.zg(-1291523435), item.jp, null);
+					manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), item.jj.Replace(' ', '_'), StringResolver.zg(-1291523374), item.jn, null);
+					manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), item.jj.Replace(' ', '_'), StringResolver.zg(-1291523411), item.jr, null);
+					manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), item.jj.Replace(' ', '_'), StringResolver.zg(-1291539705), item.js, null);
+					manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), item.jj.Replace(' ', '_'), StringResolver.zg(-1291523448), item.jq, null);
 				}
 			}
 		}
@@ -465,7 +465,7 @@ public sealed class ProfileEditorWindow : Window, IComponentConnector
 		}
 
 		int activeProjectIndex = 0;
-		List<ProfileEntry> projects = this.manager.bjc().blk();
+		List<ProfileEntry> projects = this.manager.GetSettings().ReadProfiles();
 		foreach (ProfileEntry project in projects)
 		{
 			ProfileItem profile = new ProfileItem();

@@ -1,7 +1,7 @@
 namespace App.Notes;
 
 /// <summary>
-/// One stored profile as SettingsStore.blk() reads it: jj is its key, jk its value (the path),
+/// One stored profile as SettingsStore.ReadProfiles() reads it: jj is its key, jk its value (the path),
 /// and jl to js the attributes ProfileEditorWindow.RewriteProfileOrder writes back from them.
 /// </summary>
 public sealed class ProfileEntry

@@ -50,11 +50,6 @@ public sealed class ProjectManager
         settings = new SettingsStore(settingsPath);
     }
 
-    public SettingsStore bjc()
-    {
-        return settings;
-    }
-
     public SettingsStore GetSettings()
     {
         return settings;
@@ -86,7 +81,7 @@ public sealed class ProjectManager
     public void bjg()
     {
         string chosen = ((ProjectInfo)m_SelectedProject)?.gs();
-        List<ProfileEntry> profiles = settings.blk();
+        List<ProfileEntry> profiles = settings.ReadProfiles();
         Projects = profiles.Select(p => new ProjectInfo(p.jj, p.jn)).ToList();
         int index = profiles.FindIndex(p => p.jj == chosen);
         if (index < 0)

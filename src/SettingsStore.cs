@@ -66,11 +66,6 @@ public sealed class SettingsStore
         return (string)Item(section, key, false)?.Attribute("value");
     }
 
-    public string wn(string section, string key)
-    {
-        return GetValue(section, key);
-    }
-
     /// <summary>
     /// Sets the item's value and keeps its attributes. False when the value can't be kept in the
     /// file (null, or a character XML does not allow).
@@ -89,15 +84,10 @@ public sealed class SettingsStore
         return true;
     }
 
-    public void wp(string section, string key, string value)
-    {
-        SetValue(section, key, value);
-    }
-
     /// <summary>
     /// Renames a profile, its attributes kept.
     /// </summary>
-    public void wp(string oldKey, string newKey)
+    public void RenameProfile(string oldKey, string newKey)
     {
         Item(ProfileSection, oldKey, false)?.SetAttributeValue("key", newKey);
     }
@@ -105,7 +95,7 @@ public sealed class SettingsStore
     /// <summary>
     /// Reads attribute name of the item; value stays as it was when there is none.
     /// </summary>
-    public void wn(string section, string key, string name, ref string value)
+    public void ReadAttribute(string section, string key, string name, ref string value)
     {
         string stored = (string)ItemAttribute(Item(section, key, false), name)?.Attribute("value");
         if (stored != null)
@@ -114,7 +104,7 @@ public sealed class SettingsStore
         }
     }
 
-    public void wn(string section, string key, string name, string value, ProfileOptions options)
+    public void WriteAttribute(string section, string key, string name, string value, ProfileOptions options)
     {
         XElement item = Item(section, key, true);
         XElement attribute = ItemAttribute(item, name);
@@ -129,7 +119,7 @@ public sealed class SettingsStore
     /// <summary>
     /// Renames a section when it exists.
     /// </summary>
-    public void wo(string oldSection, string newSection)
+    public void RenameSection(string oldSection, string newSection)
     {
         Section(oldSection, false)?.SetAttributeValue("name", newSection);
     }
@@ -137,7 +127,7 @@ public sealed class SettingsStore
     /// <summary>
     /// Empties a section.
     /// </summary>
-    public void wo(string section)
+    public void ClearSection(string section)
     {
         Section(section, false)?.RemoveNodes();
     }
@@ -145,7 +135,7 @@ public sealed class SettingsStore
     /// <summary>
     /// The profiles in stored order; an attribute that is not there reads as empty.
     /// </summary>
-    public List<ProfileEntry> blk()
+    public List<ProfileEntry> ReadProfiles()
     {
         string Read(XElement item, int name) => (string)ItemAttribute(item, StringResolver.zg(name))?.Attribute("value") ?? string.Empty;
         return (Section(ProfileSection, false)?.Elements("item") ?? Enumerable.Empty<XElement>()).Select(item => new ProfileEntry
@@ -163,14 +153,9 @@ public sealed class SettingsStore
         }).ToList();
     }
 
-    public void blx(string name)
+    public void DeleteProfile(string name)
     {
         Item(ProfileSection, name, false)?.Remove();
-    }
-
-    public void blh()
-    {
-        Save();
     }
 
     public void Save()
@@ -181,7 +166,7 @@ public sealed class SettingsStore
     /// <summary>
     /// The change log: changelog.xml beside the settings file, else an empty document.
     /// </summary>
-    public XDocument blm()
+    public XDocument ReadChangeLog()
     {
         string file = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(path)), "changelog.xml");
         return File.Exists(file) ? XDocument.Load(file) : new XDocument();

@@ -57,7 +57,7 @@ namespace App.Notes
 			catch (Exception)
 			{
 			}
-			fontSize = this.host.bjc().wn(StringResolver.zg(-1291523720), StringResolver.zg(-1291526391));
+			fontSize = this.host.GetSettings().GetValue(StringResolver.zg(-1291523720), StringResolver.zg(-1291526391));
 			if (!string.IsNullOrEmpty(fontSize))
 			{
 				// Parse failure here is not caught and will throw out of the constructor.

@@ -17,11 +17,11 @@ public class ChangeLogTests
     {
         string path = TempSettings.NewPath();
         ProjectManager manager = new ProjectManager(path);
-        Assert.Empty(manager.bjc().blm().Descendants());
+        Assert.Empty(manager.GetSettings().ReadChangeLog().Descendants());
 
         // The window's attribute names are hidden strings, which the stand-in can't give as XML names.
         File.WriteAllText(Path.Combine(Path.GetDirectoryName(path), "changelog.xml"), "<log><release><change project=\"Core\"/></release></log>");
-        Assert.Equal("Core", manager.bjc().blm().Descendants("change").Single().Attribute("project").Value);
+        Assert.Equal("Core", manager.GetSettings().ReadChangeLog().Descendants("change").Single().Attribute("project").Value);
     }
 
     [Fact]

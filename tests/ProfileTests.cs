@@ -24,7 +24,7 @@ public class ProfileTests
     /// </summary>
     private static List<ProfileItem> Open(ProjectManager manager)
     {
-        return manager.bjc().blk().Select(p =>
+        return manager.GetSettings().ReadProfiles().Select(p =>
         {
             ProfileItem item = new ProfileItem { Name = p.jj.Replace('_', ' '), Path = p.jk, l1lilliIililI = string.Empty, Timeout = p.jm };
             item.Default = p.jl == Yes ? StringResolver.zg(-1291532781) : string.Empty;
@@ -55,75 +55,75 @@ public class ProfileTests
     /// </summary>
     private static void Save(ProjectManager manager, List<ProfileItem> items, List<string> deleted)
     {
-        SettingsStore store = manager.bjc();
+        SettingsStore store = manager.GetSettings();
         manager.nk();
-        deleted.ForEach(name => store.blx(name.Replace(' ', '_')));
+        deleted.ForEach(name => store.DeleteProfile(name.Replace(' ', '_')));
         string defaultName = items.FirstOrDefault(p => p.Default != string.Empty)?.Name.Replace(' ', '_') ?? string.Empty;
         bool hasChanges = items.Any(p => p.jd() == Added || p.jd() == Edited);
         if (hasChanges)
         {
-            items.ForEach(p => store.wn(Section, (p.je() ?? p.Name).Replace(' ', '_'), Attribute(-1291523329), string.Empty, null));
+            items.ForEach(p => store.WriteAttribute(Section, (p.je() ?? p.Name).Replace(' ', '_'), Attribute(-1291523329), string.Empty, null));
         }
         foreach (ProfileItem profile in items)
         {
             string name = profile.Name.Replace(' ', '_');
             if (profile.jd() == Added)
             {
-                store.wp(Section, name, profile.Path);
+                store.SetValue(Section, name, profile.Path);
                 if (profile.Default != string.Empty)
                 {
                     manager.my();
-                    store.wn(Section, name, Attribute(-1291523329), Yes, null);
+                    store.WriteAttribute(Section, name, Attribute(-1291523329), Yes, null);
                 }
-                store.wn(Section, name, Attribute(-1291523343), profile.Timeout, null);
-                store.wn(Section, name, Attribute(-1291523357), profile.jf(), null);
-                store.wn(Section, name, Attribute(-1291523435), profile.jg(), null);
-                store.wn(Section, name, Attribute(-1291523448), profile.jh(), null);
+                store.WriteAttribute(Section, name, Attribute(-1291523343), profile.Timeout, null);
+                store.WriteAttribute(Section, name, Attribute(-1291523357), profile.jf(), null);
+                store.WriteAttribute(Section, name, Attribute(-1291523435), profile.jg(), null);
+                store.WriteAttribute(Section, name, Attribute(-1291523448), profile.jh(), null);
             }
             else if (profile.jd() == Edited)
             {
-                List<ProfileEntry> list = store.blk();
+                List<ProfileEntry> list = store.ReadProfiles();
                 string old = profile.je().Replace(' ', '_');
                 string firstValue = string.Empty;
-                store.wn(Section, old, Attribute(-1291523411), ref firstValue);
+                store.ReadAttribute(Section, old, Attribute(-1291523411), ref firstValue);
                 string secondValue = string.Empty;
-                store.wn(Section, old, Attribute(-1291539705), ref secondValue);
+                store.ReadAttribute(Section, old, Attribute(-1291539705), ref secondValue);
                 if (profile.je() != name)
                 {
-                    store.wp(old, name);
-                    store.wo(Attribute(-1291524061) + old, Attribute(-1291524061) + name);
-                    store.wo(Attribute(-1291523500) + old, Attribute(-1291523500) + name);
+                    store.RenameProfile(old, name);
+                    store.RenameSection(Attribute(-1291524061) + old, Attribute(-1291524061) + name);
+                    store.RenameSection(Attribute(-1291523500) + old, Attribute(-1291523500) + name);
                 }
-                store.wp(Section, name, profile.Path);
-                store.wn(Section, name, Attribute(-1291523343), profile.Timeout, null);
-                store.wn(Section, name, Attribute(-1291523411), firstValue, null);
-                store.wn(Section, name, Attribute(-1291539705), secondValue, null);
-                store.wn(Section, name, Attribute(-1291523357), profile.jf(), null);
-                store.wn(Section, name, Attribute(-1291523435), profile.jg(), null);
-                store.wn(Section, name, Attribute(-1291523448), profile.jh(), null);
-                list.Where(e => e.jj.Replace('_', ' ') == profile.je()).ToList().ForEach(e => store.wn(Section, name, Attribute(-1291523374), e.jn, null));
+                store.SetValue(Section, name, profile.Path);
+                store.WriteAttribute(Section, name, Attribute(-1291523343), profile.Timeout, null);
+                store.WriteAttribute(Section, name, Attribute(-1291523411), firstValue, null);
+                store.WriteAttribute(Section, name, Attribute(-1291539705), secondValue, null);
+                store.WriteAttribute(Section, name, Attribute(-1291523357), profile.jf(), null);
+                store.WriteAttribute(Section, name, Attribute(-1291523435), profile.jg(), null);
+                store.WriteAttribute(Section, name, Attribute(-1291523448), profile.jh(), null);
+                list.Where(e => e.jj.Replace('_', ' ') == profile.je()).ToList().ForEach(e => store.WriteAttribute(Section, name, Attribute(-1291523374), e.jn, null));
                 profile.je(profile.Name);
             }
         }
         if (hasChanges)
         {
-            store.wn(Section, defaultName, Attribute(-1291523329), Yes, null);
+            store.WriteAttribute(Section, defaultName, Attribute(-1291523329), Yes, null);
         }
-        List<ProfileEntry> stored = store.blk();
-        store.wo(Section);
+        List<ProfileEntry> stored = store.ReadProfiles();
+        store.ClearSection(Section);
         foreach (ProfileEntry item in items.SelectMany(p => stored.Where(e => e.jj == p.Name.Replace(' ', '_'))))
         {
-            store.wp(Section, item.jj, item.jk);
-            store.wn(Section, item.jj, Attribute(-1291523329), item.jl, null);
-            store.wn(Section, item.jj, Attribute(-1291523343), item.jm, null);
-            store.wn(Section, item.jj, Attribute(-1291523357), item.jo, null);
-            store.wn(Section, item.jj, Attribute(-1291523435), item.jp, null);
-            store.wn(Section, item.jj, Attribute(-1291523374), item.jn, null);
-            store.wn(Section, item.jj, Attribute(-1291523411), item.jr, null);
-            store.wn(Section, item.jj, Attribute(-1291539705), item.js, null);
-            store.wn(Section, item.jj, Attribute(-1291523448), item.jq, null);
+            store.SetValue(Section, item.jj, item.jk);
+            store.WriteAttribute(Section, item.jj, Attribute(-1291523329), item.jl, null);
+            store.WriteAttribute(Section, item.jj, Attribute(-1291523343), item.jm, null);
+            store.WriteAttribute(Section, item.jj, Attribute(-1291523357), item.jo, null);
+            store.WriteAttribute(Section, item.jj, Attribute(-1291523435), item.jp, null);
+            store.WriteAttribute(Section, item.jj, Attribute(-1291523374), item.jn, null);
+            store.WriteAttribute(Section, item.jj, Attribute(-1291523411), item.jr, null);
+            store.WriteAttribute(Section, item.jj, Attribute(-1291539705), item.js, null);
+            store.WriteAttribute(Section, item.jj, Attribute(-1291523448), item.jq, null);
         }
-        store.blh();
+        store.Save();
         manager.my();
         manager.bjg();
     }
@@ -147,12 +147,12 @@ public class ProfileTests
         beta.jd(Added);
         Save(manager, Open(manager).Append(beta).ToList(), new List<string>());
         Assert.Equal(new[] { "Alpha_One", "Beta", "Alpha_One" }, Reload(path));
-        Assert.Equal("-c", manager.bjc().blk()[1].jp);
+        Assert.Equal("-c", manager.GetSettings().ReadProfiles()[1].jp);
 
         // Edit_Click: the name before the edit is kept with je; a second save in the same window
         // keeps the values that only the edit carries over.
-        manager.bjc().wn(Section, "Alpha_One", Attribute(-1291523411), "first", null);
-        manager.bjc().wn(Section, "Alpha_One", Attribute(-1291539705), "second", null);
+        manager.GetSettings().WriteAttribute(Section, "Alpha_One", Attribute(-1291523411), "first", null);
+        manager.GetSettings().WriteAttribute(Section, "Alpha_One", Attribute(-1291539705), "second", null);
         List<ProfileItem> items = Open(manager);
         items[0].jd(Edited);
         items[0].je(items[0].Name);
@@ -164,7 +164,7 @@ public class ProfileTests
 
         items = Open(manager);
         Save(manager, items.Take(1).ToList(), new List<string> { items[1].Name });
-        ProfileEntry gamma = Assert.Single(manager.bjc().blk());
+        ProfileEntry gamma = Assert.Single(manager.GetSettings().ReadProfiles());
         Assert.Equal(new[] { "Gamma", "/src/gamma", Yes, "10", "user.name=g", "-c", "first", "second" }, new[] { gamma.jj, gamma.jk, gamma.jl, gamma.jm, gamma.jo, gamma.jp, gamma.jr, gamma.js });
         Assert.Equal(new[] { "Gamma", "Gamma" }, Reload(path));
     }
@@ -175,12 +175,12 @@ public class ProfileTests
         ProjectManager manager = new ProjectManager(TempSettings.NewPath());
         foreach (string name in new[] { "One", "Two", "Three" })
         {
-            manager.bjc().wp(Section, name, "/" + name);
+            manager.GetSettings().SetValue(Section, name, "/" + name);
         }
         manager.bjg();
         Assert.Equal("One", ((ProjectInfo)manager.m_SelectedProject).gs());
 
-        manager.bjc().wn(Section, "Two", Attribute(-1291523329), Yes, null);
+        manager.GetSettings().WriteAttribute(Section, "Two", Attribute(-1291523329), Yes, null);
         manager.m_SelectedProject = manager.Projects[2];
         manager.bjg();
         Assert.Equal("Three", ((ProjectInfo)manager.m_SelectedProject).gs());
@@ -195,16 +195,16 @@ public class ProfileTests
     {
         string path = TempSettings.NewPath();
         ProjectManager manager = new ProjectManager(path);
-        manager.bjc().wp(Section, "My_Repo", "/src/repo");
+        manager.GetSettings().SetValue(Section, "My_Repo", "/src/repo");
         manager.bjg();
 
         // NoteEditorWindow.SaveNote with text in the box, then SavePinState from the check box.
         ProjectInfo project = (ProjectInfo)manager.m_SelectedProject;
         string note = "<Section><Paragraph>Call <Hyperlink NavigateUri=\"https://example.com\">back</Hyperlink></Paragraph></Section>";
-        manager.bjc().wn(Section, project.gs(), Attribute(-1291523374), note, (ProfileOptions)null);
+        manager.GetSettings().WriteAttribute(Section, project.gs(), Attribute(-1291523374), note, (ProfileOptions)null);
         project.gx(note);
         manager.m_SelectedProject = project;
-        manager.bjc().wn(Section, ((ProjectInfo)manager.m_SelectedProject).gs(), Attribute(-1291523448), Yes, (ProfileOptions)null);
+        manager.GetSettings().WriteAttribute(Section, ((ProjectInfo)manager.m_SelectedProject).gs(), Attribute(-1291523448), Yes, (ProfileOptions)null);
         manager.GetSettings().Save();
 
         ProjectManager reopened = new ProjectManager(path);
@@ -212,16 +212,16 @@ public class ProfileTests
         Assert.Equal("My Repo", ((ProjectInfo)reopened.m_SelectedProject).ProjectName);
         Assert.Equal(note, ((ProjectInfo)reopened.m_SelectedProject).gx());
         string pin = string.Empty;
-        reopened.bjc().wn(Section, "My_Repo", Attribute(-1291523448), ref pin);
+        reopened.GetSettings().ReadAttribute(Section, "My_Repo", Attribute(-1291523448), ref pin);
         Assert.Equal(Yes, pin);
         string unset = "as it was";
-        reopened.bjc().wn(Section, "My_Repo", Attribute(-1291539705), ref unset);
+        reopened.GetSettings().ReadAttribute(Section, "My_Repo", Attribute(-1291539705), ref unset);
         Assert.Equal("as it was", unset);
 
         // SaveNote with an empty box: the cleared note is kept aside first.
         reopened.bkw(Attribute(-1291523374), note);
-        reopened.bjc().wn(Section, "My_Repo", Attribute(-1291523374), string.Empty, (ProfileOptions)null);
-        Assert.Equal(string.Empty, reopened.bjc().blk()[0].jn);
-        Assert.Equal(note, reopened.bjc().GetValue("Backup", Attribute(-1291523374)));
+        reopened.GetSettings().WriteAttribute(Section, "My_Repo", Attribute(-1291523374), string.Empty, (ProfileOptions)null);
+        Assert.Equal(string.Empty, reopened.GetSettings().ReadProfiles()[0].jn);
+        Assert.Equal(note, reopened.GetSettings().GetValue("Backup", Attribute(-1291523374)));
     }
 }
