@@ -48,7 +48,7 @@ public sealed partial class ChangeLogWindow : Window
         entryList = (ListView)FindName(StringResolver.zg(-1291555818));
         LoadEntries();
         isLoading = false;
-        projectManager.ms(this, true);
+        projectManager.FitToScreen(this, true);
     }
 
     private void OnPreviewKeyDown(object sender, KeyEventArgs e)

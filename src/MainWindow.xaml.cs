@@ -23,16 +23,16 @@ public sealed partial class MainWindow : Window
     /// <summary>
     /// Reloads the project list and the note.
     /// </summary>
-    public void biv()
+    public void ShowProjectsAndNote()
     {
-        manager.mu();
-        manager.mt();
+        manager.ShowProjects();
+        manager.ShowNote();
     }
 
     private void Window_Loaded(object sender, RoutedEventArgs e)
     {
-        biv();
-        manager.mz();
+        ShowProjectsAndNote();
+        manager.ShowTitle();
         manager.RefreshMenu();
     }
 
@@ -42,8 +42,8 @@ public sealed partial class MainWindow : Window
         {
             manager.m_SelectedProject = ProjectCombo.SelectedItem;
             manager.m_SelectedProjectComboIndex = ProjectCombo.SelectedIndex;
-            manager.mt();
-            manager.mz();
+            manager.ShowNote();
+            manager.ShowTitle();
         }
     }
 

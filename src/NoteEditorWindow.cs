@@ -85,13 +85,13 @@ public sealed partial class NoteEditorWindow : Window
                 pinCheckBox.IsChecked = false;
             }
         }
-        projectManager.ms(this, true);
+        projectManager.FitToScreen(this, true);
     }
 
     private void SaveButton_Click(object sender, RoutedEventArgs e)
     {
         SaveNote();
-        projectManager.mt();
+        projectManager.ShowNote();
         // Set before Close so OnClosing skips the unsaved-changes prompt.
         isSaved = true;
         Close();
@@ -104,22 +104,22 @@ public sealed partial class NoteEditorWindow : Window
 
     /// <summary>
     /// Writes the note both to settings under projectId and onto the selected project. When
-    /// ms(NoteBox) returns true, the stored note is replaced with an empty string rather than the
+    /// IsEmpty(NoteBox) returns true, the stored note is replaced with an empty string rather than the
     /// box content.
     /// </summary>
     public void SaveNote()
     {
         ProjectInfo m_SelectedProject = (ProjectInfo)projectManager.m_SelectedProject;
-        if (projectManager.ms(NoteBox))
+        if (projectManager.IsEmpty(NoteBox))
         {
-            projectManager.bkw(StringResolver.zg(-1291523374), noteText);
+            projectManager.BackupValue(StringResolver.zg(-1291523374), noteText);
             projectManager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), projectId, StringResolver.zg(-1291523374), string.Empty, (ProfileOptions)null);
             m_SelectedProject.gx(string.Empty);
             projectManager.m_SelectedProject = m_SelectedProject;
         }
         else
         {
-            projectManager.ms(StringResolver.zg(-1291523374), ref noteText, NoteBox);
+            projectManager.SaveDocument(StringResolver.zg(-1291523374), ref noteText, NoteBox);
             projectManager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), projectId, StringResolver.zg(-1291523374), noteText, (ProfileOptions)null);
             m_SelectedProject.gx(noteText);
             projectManager.m_SelectedProject = m_SelectedProject;
@@ -133,7 +133,7 @@ public sealed partial class NoteEditorWindow : Window
         {
             projectId = obj.gs();
             noteText = obj.gx();
-            projectManager.ms(StringResolver.zg(-1291523374), noteText, ref NoteBox, noteContext);
+            projectManager.LoadDocument(StringResolver.zg(-1291523374), noteText, ref NoteBox, noteContext);
         }
         isLoading = false;
     }
@@ -174,9 +174,9 @@ public sealed partial class NoteEditorWindow : Window
     {
         try
         {
-            // The link is marked handled only when bkg returns without throwing; otherwise an
+            // The link is marked handled only when OpenUrl returns without throwing; otherwise an
             // error box is shown.
-            ProjectManager.bkg(e.Uri.AbsoluteUri);
+            ProjectManager.OpenUrl(e.Uri.AbsoluteUri);
             e.Handled = true;
         }
         catch (Exception)

@@ -17,7 +17,7 @@ public sealed class NotesApplication : Application
         string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "App.Notes");
         Directory.CreateDirectory(folder);
         ProjectManager manager = new ProjectManager(Path.Combine(folder, "settings.xml"));
-        manager.bjg();
+        manager.LoadProjects();
         manager.GetEntryStore().Load(manager);
         if (manager.GetSettings().GetValue("Setting", "IsWriteLog") == "True")
         {

@@ -42,7 +42,7 @@ public sealed class ProfileEditorWindow : Window, IComponentConnector
 		base.PreviewKeyDown += Window_PreviewKeyDown;
 		if (manager != null)
 		{
-			manager.ms(this, true);
+			manager.FitToScreen(this, true);
 		}
 	}
 
@@ -92,7 +92,7 @@ public sealed class ProfileEditorWindow : Window, IComponentConnector
 
 	private void Save_Click(object sender, EventArgs e)
 	{
-		manager.nk();
+		manager.BackupSettings();
 		if (deletedProfiles != null && deletedProfiles.Count > 0)
 		{
 			foreach (string item in deletedProfiles)
@@ -107,17 +107,17 @@ public sealed class ProfileEditorWindow : Window, IComponentConnector
 				RewriteProfileOrder();
 			}
 			manager.GetSettings().Save();
-			manager.my();
-			manager.bjg();
-			manager.mu();
-			manager.mt();
-			manager.mt(manager.m_SelectedTabIndex);
-			if (manager.bjh() != null)
+			manager.ClearSelectedProject();
+			manager.LoadProjects();
+			manager.ShowProjects();
+			manager.ShowNote();
+			manager.ShowTab(manager.m_SelectedTabIndex);
+			if (manager.GetMainWindow() != null)
 			{
-				manager.bjh().biv();
+				manager.GetMainWindow().ShowProjectsAndNote();
 			}
 			manager.m_SelectedProjectComboIndex = 0;
-			manager.mz();
+			manager.ShowTitle();
 			Mouse.OverrideCursor = null;
 			Close();
 			return;
@@ -148,7 +148,7 @@ public sealed class ProfileEditorWindow : Window, IComponentConnector
 				manager.GetSettings().SetValue(StringResolver.zg(-1291522653), name, path);
 				if (profile.Default != string.Empty)
 				{
-					manager.my();
+					manager.ClearSelectedProject();
 					manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523329), StringResolver.zg(-1291528477), null);
 				}
 				manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523343), profile.Timeout, null);
@@ -200,15 +200,15 @@ public sealed class ProfileEditorWindow : Window, IComponentConnector
 		if (hasChanges || profilesDeleted || orderChanged)
 		{
 			manager.GetSettings().Save();
-			manager.my();
-			manager.bjg();
-			manager.mu();
-			manager.mt(manager.m_SelectedTabIndex);
-			if (manager.bjh() != null)
+			manager.ClearSelectedProject();
+			manager.LoadProjects();
+			manager.ShowProjects();
+			manager.ShowTab(manager.m_SelectedTabIndex);
+			if (manager.GetMainWindow() != null)
 			{
-				manager.bjh().biv();
+				manager.GetMainWindow().ShowProjectsAndNote();
 			}
-			manager.mz();
+			manager.ShowTitle();
 		}
 		manager.m_SelectedProjectComboIndex = 0;
 		Mouse.OverrideCursor = null;

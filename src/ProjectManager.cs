@@ -63,7 +63,7 @@ public sealed class ProjectManager
     /// <summary>
     /// The main window; null before it is made.
     /// </summary>
-    public MainWindow bjh()
+    public MainWindow GetMainWindow()
     {
         return (MainWindow)mainWindow;
     }
@@ -71,14 +71,14 @@ public sealed class ProjectManager
     public MainWindow CreateMainWindow()
     {
         mainWindow = new MainWindow(this);
-        return bjh();
+        return GetMainWindow();
     }
 
     /// <summary>
     /// Reloads the projects from the stored profiles, keeping the chosen one by key, else taking
     /// the default one, else the first.
     /// </summary>
-    public void bjg()
+    public void LoadProjects()
     {
         string chosen = ((ProjectInfo)m_SelectedProject)?.gs();
         List<ProfileEntry> profiles = settings.ReadProfiles();
@@ -92,9 +92,9 @@ public sealed class ProjectManager
     }
 
     /// <summary>
-    /// Forgets the chosen project, so that bjg() takes the default one again.
+    /// Forgets the chosen project, so that LoadProjects() takes the default one again.
     /// </summary>
-    public void my()
+    public void ClearSelectedProject()
     {
         m_SelectedProject = null;
     }
@@ -102,7 +102,7 @@ public sealed class ProjectManager
     /// <summary>
     /// Keeps a copy of the settings file before the profiles are rewritten.
     /// </summary>
-    public void nk()
+    public void BackupSettings()
     {
         if (File.Exists(settingsPath))
         {
@@ -113,7 +113,7 @@ public sealed class ProjectManager
     /// <summary>
     /// Keeps a note that is being cleared in the store under key, so it isn't lost.
     /// </summary>
-    public void bkw(string key, string oldText)
+    public void BackupValue(string key, string oldText)
     {
         settings.SetValue("Backup", key, oldText);
     }
@@ -156,7 +156,7 @@ public sealed class ProjectManager
     /// True when result is the translation service's error answer; the user is then told, over
     /// the main window.
     /// </summary>
-    public bool bkr(string result)
+    public bool IsServiceError(string result)
     {
         try
         {
@@ -180,7 +180,7 @@ public sealed class ProjectManager
 
     private void ShowError(string message)
     {
-        MessageBox.Show(bjh(), message, "Transform", MessageBoxButton.OK, MessageBoxImage.Error);
+        MessageBox.Show(GetMainWindow(), message, "Transform", MessageBoxButton.OK, MessageBoxImage.Error);
     }
 
     public static void OpenUrl(string url)
@@ -188,15 +188,10 @@ public sealed class ProjectManager
         Process.Start(new ProcessStartInfo(url) { UseShellExecute = true });
     }
 
-    public static void bkg(string url)
-    {
-        OpenUrl(url);
-    }
-
     /// <summary>
     /// Fits a window's height to the screen; with load, it takes the work area's height.
     /// </summary>
-    public void ms(Window window, bool load)
+    public void FitToScreen(Window window, bool load)
     {
         double height = SystemParameters.MaximizedPrimaryScreenHeight - 20;
         if (load || window.Height > height)
@@ -208,7 +203,7 @@ public sealed class ProjectManager
     /// <summary>
     /// True when the box holds no text.
     /// </summary>
-    public bool ms(RichTextBox box)
+    public bool IsEmpty(RichTextBox box)
     {
         return string.IsNullOrWhiteSpace(new TextRange(box.Document.ContentStart, box.Document.ContentEnd).Text);
     }
@@ -216,7 +211,7 @@ public sealed class ProjectManager
     /// <summary>
     /// Puts the box's whole document into text as XAML, which keeps its formatting and links.
     /// </summary>
-    public void ms(string key, ref string text, RichTextBox box)
+    public void SaveDocument(string key, ref string text, RichTextBox box)
     {
         using MemoryStream stream = new MemoryStream();
         new TextRange(box.Document.ContentStart, box.Document.ContentEnd).Save(stream, DataFormats.Xaml);
@@ -226,7 +221,7 @@ public sealed class ProjectManager
     /// <summary>
     /// Loads text kept by the overload above, or plain text, into the box, then adds context.
     /// </summary>
-    public void ms(string key, string text, ref RichTextBox box, string context)
+    public void LoadDocument(string key, string text, ref RichTextBox box, string context)
     {
         TextRange range = new TextRange(box.Document.ContentStart, box.Document.ContentEnd);
         try
@@ -246,9 +241,9 @@ public sealed class ProjectManager
     /// <summary>
     /// Refills the main window's project list and selects the chosen project.
     /// </summary>
-    public void mu()
+    public void ShowProjects()
     {
-        MainWindow window = bjh();
+        MainWindow window = GetMainWindow();
         if (window != null)
         {
             object chosen = m_SelectedProject;
@@ -260,18 +255,18 @@ public sealed class ProjectManager
     /// <summary>
     /// Shows the chosen project's note in the main window's Note tab.
     /// </summary>
-    public void mt()
+    public void ShowNote()
     {
-        MainWindow window = bjh();
+        MainWindow window = GetMainWindow();
         if (window != null)
         {
-            ms(StringResolver.zg(-1291523374), ((ProjectInfo)m_SelectedProject)?.gx() ?? string.Empty, ref window.NoteView, string.Empty);
+            LoadDocument(StringResolver.zg(-1291523374), ((ProjectInfo)m_SelectedProject)?.gx() ?? string.Empty, ref window.NoteView, string.Empty);
         }
     }
 
-    public void mt(int tabIndex)
+    public void ShowTab(int tabIndex)
     {
-        MainWindow window = bjh();
+        MainWindow window = GetMainWindow();
         if (window != null)
         {
             window.Tabs.SelectedIndex = tabIndex;
@@ -281,9 +276,9 @@ public sealed class ProjectManager
     /// <summary>
     /// Shows the chosen project in the main window's title.
     /// </summary>
-    public void mz()
+    public void ShowTitle()
     {
-        MainWindow window = bjh();
+        MainWindow window = GetMainWindow();
         if (window != null)
         {
             ProjectInfo project = (ProjectInfo)m_SelectedProject;
@@ -296,7 +291,7 @@ public sealed class ProjectManager
     /// </summary>
     public void RefreshMenu()
     {
-        MainWindow window = bjh();
+        MainWindow window = GetMainWindow();
         if (window != null)
         {
             window.EntryList.ItemsSource = Entries.ToList();

@@ -107,7 +107,7 @@ namespace App.Notes
 				Mouse.OverrideCursor = null;
 				// When this check is true the transformed text is discarded and the input stays
 				// unchanged.
-				if (host.bkr(transformed))
+				if (host.IsServiceError(transformed))
 				{
 					return;
 				}

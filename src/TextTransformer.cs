@@ -31,7 +31,7 @@ public static class TextTransformer
 
     /// <summary>
     /// The translated text, one line for each line of text; or, when the service refuses, its
-    /// error answer as it came (ProjectManager.bkr tells the two apart).
+    /// error answer as it came (ProjectManager.IsServiceError tells the two apart).
     /// </summary>
     public static string zt(string text, TransformMode mode, ProjectManager host)
     {

@@ -74,11 +74,11 @@ public class ChangeLogTests
         string text = "Grüße & mehr\nzweite Zeile";
         string translated = TextTransformer.zt(text, TextTransformer.TransformMode.Default, host);
         Assert.Equal(text, translated);
-        Assert.False(host.bkr(translated));
+        Assert.False(host.IsServiceError(translated));
 
         host.GetSettings().SetValue("Setting", "BaiduAPIKey", PageHelper.Encode(helper.Encrypt("wrong")));
         string refused = TextTransformer.zt(text, TextTransformer.TransformMode.Default, host);
         Assert.Contains("54001", refused);
-        Assert.True(host.bkr(refused));
+        Assert.True(host.IsServiceError(refused));
     }
 }

@@ -56,7 +56,7 @@ public class ProfileTests
     private static void Save(ProjectManager manager, List<ProfileItem> items, List<string> deleted)
     {
         SettingsStore store = manager.GetSettings();
-        manager.nk();
+        manager.BackupSettings();
         deleted.ForEach(name => store.DeleteProfile(name.Replace(' ', '_')));
         string defaultName = items.FirstOrDefault(p => p.Default != string.Empty)?.Name.Replace(' ', '_') ?? string.Empty;
         bool hasChanges = items.Any(p => p.jd() == Added || p.jd() == Edited);
@@ -72,7 +72,7 @@ public class ProfileTests
                 store.SetValue(Section, name, profile.Path);
                 if (profile.Default != string.Empty)
                 {
-                    manager.my();
+                    manager.ClearSelectedProject();
                     store.WriteAttribute(Section, name, Attribute(-1291523329), Yes, null);
                 }
                 store.WriteAttribute(Section, name, Attribute(-1291523343), profile.Timeout, null);
@@ -124,14 +124,14 @@ public class ProfileTests
             store.WriteAttribute(Section, item.jj, Attribute(-1291523448), item.jq, null);
         }
         store.Save();
-        manager.my();
-        manager.bjg();
+        manager.ClearSelectedProject();
+        manager.LoadProjects();
     }
 
     private static List<string> Reload(string path)
     {
         ProjectManager manager = new ProjectManager(path);
-        manager.bjg();
+        manager.LoadProjects();
         return manager.Projects.Select(p => p.gs()).Append(((ProjectInfo)manager.m_SelectedProject).gs()).ToList();
     }
 
@@ -177,16 +177,16 @@ public class ProfileTests
         {
             manager.GetSettings().SetValue(Section, name, "/" + name);
         }
-        manager.bjg();
+        manager.LoadProjects();
         Assert.Equal("One", ((ProjectInfo)manager.m_SelectedProject).gs());
 
         manager.GetSettings().WriteAttribute(Section, "Two", Attribute(-1291523329), Yes, null);
         manager.m_SelectedProject = manager.Projects[2];
-        manager.bjg();
+        manager.LoadProjects();
         Assert.Equal("Three", ((ProjectInfo)manager.m_SelectedProject).gs());
 
-        manager.my();
-        manager.bjg();
+        manager.ClearSelectedProject();
+        manager.LoadProjects();
         Assert.Equal("Two", ((ProjectInfo)manager.m_SelectedProject).gs());
     }
 
@@ -196,7 +196,7 @@ public class ProfileTests
         string path = TempSettings.NewPath();
         ProjectManager manager = new ProjectManager(path);
         manager.GetSettings().SetValue(Section, "My_Repo", "/src/repo");
-        manager.bjg();
+        manager.LoadProjects();
 
         // NoteEditorWindow.SaveNote with text in the box, then SavePinState from the check box.
         ProjectInfo project = (ProjectInfo)manager.m_SelectedProject;
@@ -208,7 +208,7 @@ public class ProfileTests
         manager.GetSettings().Save();
 
         ProjectManager reopened = new ProjectManager(path);
-        reopened.bjg();
+        reopened.LoadProjects();
         Assert.Equal("My Repo", ((ProjectInfo)reopened.m_SelectedProject).ProjectName);
         Assert.Equal(note, ((ProjectInfo)reopened.m_SelectedProject).gx());
         string pin = string.Empty;
@@ -219,7 +219,7 @@ public class ProfileTests
         Assert.Equal("as it was", unset);
 
         // SaveNote with an empty box: the cleared note is kept aside first.
-        reopened.bkw(Attribute(-1291523374), note);
+        reopened.BackupValue(Attribute(-1291523374), note);
         reopened.GetSettings().WriteAttribute(Section, "My_Repo", Attribute(-1291523374), string.Empty, (ProfileOptions)null);
         Assert.Equal(string.Empty, reopened.GetSettings().ReadProfiles()[0].jn);
         Assert.Equal(note, reopened.GetSettings().GetValue("Backup", Attribute(-1291523374)));
