@@ -71,7 +71,7 @@ public sealed partial class NoteEditorWindow : Window
         string value = string.Empty;
         // If nothing is stored for this project, value stays empty and the check box keeps its
         // XAML default.
-        projectManager.GetSettings().ReadAttribute(StringResolver.zg(-1291522653), m_SelectedProject.gs(), StringResolver.zg(-1291523448), ref value);
+        projectManager.GetSettings().ReadAttribute(StringResolver.zg(-1291522653), m_SelectedProject.Key(), StringResolver.zg(-1291523448), ref value);
         if (!string.IsNullOrEmpty(value))
         {
             if (value.ToUpper().Equals(StringResolver.zg(-1291518597)))
@@ -114,14 +114,14 @@ public sealed partial class NoteEditorWindow : Window
         {
             projectManager.BackupValue(StringResolver.zg(-1291523374), noteText);
             projectManager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), projectId, StringResolver.zg(-1291523374), string.Empty, (ProfileOptions)null);
-            m_SelectedProject.gx(string.Empty);
+            m_SelectedProject.Note(string.Empty);
             projectManager.m_SelectedProject = m_SelectedProject;
         }
         else
         {
             projectManager.SaveDocument(StringResolver.zg(-1291523374), ref noteText, NoteBox);
             projectManager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), projectId, StringResolver.zg(-1291523374), noteText, (ProfileOptions)null);
-            m_SelectedProject.gx(noteText);
+            m_SelectedProject.Note(noteText);
             projectManager.m_SelectedProject = m_SelectedProject;
         }
     }
@@ -131,8 +131,8 @@ public sealed partial class NoteEditorWindow : Window
         ProjectInfo obj = (ProjectInfo)projectManager.m_SelectedProject;
         if (obj != null)
         {
-            projectId = obj.gs();
-            noteText = obj.gx();
+            projectId = obj.Key();
+            noteText = obj.Note();
             projectManager.LoadDocument(StringResolver.zg(-1291523374), noteText, ref NoteBox, noteContext);
         }
         isLoading = false;
@@ -251,7 +251,7 @@ public sealed partial class NoteEditorWindow : Window
     /// </summary>
     private void SavePinState(string value)
     {
-        string selectedProjectId = ((ProjectInfo)projectManager.m_SelectedProject).gs();
+        string selectedProjectId = ((ProjectInfo)projectManager.m_SelectedProject).Key();
         projectManager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), selectedProjectId, StringResolver.zg(-1291523448), value, (ProfileOptions)null);
     }
 }

@@ -133,11 +133,11 @@ namespace App.Notes
                 if (existingNames[i] == profile.Name)
                 {
                     // && binds tighter than ||, so a Normal state rejects every match and a
-                    // Maximized state rejects it only when the display name differs from the box
+                    // Maximized state rejects it only when the original name differs from the box
                     // text.
                     if (profile.ShowState().ToString().Equals("Normal") || 
                         profile.ShowState().ToString().Equals("Maximized") && 
-                        !profile.DisplayName().Equals(nameBox.Text))
+                        !profile.OriginalName().Equals(nameBox.Text))
                     {
                         MessageBox.Show("The name" + 
                             "\n\nis already specified in another profile." + 

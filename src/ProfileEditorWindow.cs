@@ -134,7 +134,7 @@ public sealed class ProfileEditorWindow : Window, IComponentConnector
 		{
 			ProfileItem profile = (ProfileItem)profileList.Items[i];
 			string name = profile.Name.Replace(' ', '_');
-			if (profile.jd() != StringResolver.zg(-1291545626) && profile.jd() != StringResolver.zg(-1291545700))
+			if (profile.ShowState() != StringResolver.zg(-1291545626) && profile.ShowState() != StringResolver.zg(-1291545700))
 			{
 				continue;
 			}
@@ -143,7 +143,7 @@ public sealed class ProfileEditorWindow : Window, IComponentConnector
 			{
 				path = path + StringResolver.zg(-1291523366) + profile.l1lilliIililI;
 			}
-			if (profile.jd() == StringResolver.zg(-1291545626))
+			if (profile.ShowState() == StringResolver.zg(-1291545626))
 			{
 				manager.GetSettings().SetValue(StringResolver.zg(-1291522653), name, path);
 				if (profile.Default != string.Empty)
@@ -152,42 +152,42 @@ public sealed class ProfileEditorWindow : Window, IComponentConnector
 					manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523329), StringResolver.zg(-1291528477), null);
 				}
 				manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523343), profile.Timeout, null);
-				manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523357), profile.jf(), null);
-				manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523435), profile.jg(), null);
-				manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523448), profile.jh(), null);
+				manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523357), profile.GitPreferences, null);
+				manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523435), profile.GlobalGitOption(), null);
+				manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523448), profile.PinState(), null);
 				Mouse.OverrideCursor = null;
 			}
-			else if (profile.jd() == StringResolver.zg(-1291545700))
+			else if (profile.ShowState() == StringResolver.zg(-1291545700))
 			{
 				List<ProfileEntry> list = manager.GetSettings().ReadProfiles();
 				string firstValue = string.Empty;
-				manager.GetSettings().ReadAttribute(StringResolver.zg(-1291522653), profile.je().Replace(' ', '_'), StringResolver.zg(-1291523411), ref firstValue);
+				manager.GetSettings().ReadAttribute(StringResolver.zg(-1291522653), profile.OriginalName().Replace(' ', '_'), StringResolver.zg(-1291523411), ref firstValue);
 				string secondValue = string.Empty;
-				manager.GetSettings().ReadAttribute(StringResolver.zg(-1291522653), profile.je().Replace(' ', '_'), StringResolver.zg(-1291539705), ref secondValue);
-				if (profile.je() != name)
+				manager.GetSettings().ReadAttribute(StringResolver.zg(-1291522653), profile.OriginalName().Replace(' ', '_'), StringResolver.zg(-1291539705), ref secondValue);
+				if (profile.OriginalName() != name)
 				{
-					manager.GetSettings().RenameProfile(profile.je().Replace(' ', '_'), name);
+					manager.GetSettings().RenameProfile(profile.OriginalName().Replace(' ', '_'), name);
 					string firstPrefix = StringResolver.zg(-1291524061);
-					manager.GetSettings().RenameSection(firstPrefix + profile.je().Replace(' ', '_'), firstPrefix + name.Replace(' ', '_'));
+					manager.GetSettings().RenameSection(firstPrefix + profile.OriginalName().Replace(' ', '_'), firstPrefix + name.Replace(' ', '_'));
 					string secondPrefix = StringResolver.zg(-1291523500);
-					manager.GetSettings().RenameSection(secondPrefix + profile.je().Replace(' ', '_'), secondPrefix + name.Replace(' ', '_'));
+					manager.GetSettings().RenameSection(secondPrefix + profile.OriginalName().Replace(' ', '_'), secondPrefix + name.Replace(' ', '_'));
 				}
 				manager.GetSettings().SetValue(StringResolver.zg(-1291522653), name, path);
 				manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523343), profile.Timeout, null);
 				manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523411), firstValue, null);
 				manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291539705), secondValue, null);
-				manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523357), profile.jf(), null);
-				manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523435), profile.jg(), null);
-				manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523448), profile.jh(), null);
+				manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523357), profile.GitPreferences, null);
+				manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523435), profile.GlobalGitOption(), null);
+				manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523448), profile.PinState(), null);
 				{
 					foreach (ProfileEntry entry in list)
 					{
-						if (entry.jj.Replace('_', ' ') == profile.je())
+						if (entry.Key.Replace('_', ' ') == profile.OriginalName())
 						{
-							manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523374), entry.jn, null);
+							manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523374), entry.Note, null);
 						}
 					}
-					profile.je(profile.Name);
+					profile.OriginalName(profile.Name);
 					continue;
 				}
 			}
@@ -236,9 +236,9 @@ public sealed class ProfileEditorWindow : Window, IComponentConnector
 			ProfileItem profile = (ProfileItem)profileList.Items[i];
 			if (profile != null)
 			{
-				if (profile.je() != null)
+				if (profile.OriginalName() != null)
 				{
-					manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), profile.je().Replace(' ', '_'), StringResolver.zg(-1291523329), string.Empty, null);
+					manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), profile.OriginalName().Replace(' ', '_'), StringResolver.zg(-1291523329), string.Empty, null);
 				}
 				else
 				{
@@ -253,7 +253,7 @@ public sealed class ProfileEditorWindow : Window, IComponentConnector
 		for (int i = 0; i < profileList.Items.Count; i++)
 		{
 			ProfileItem profile = (ProfileItem)profileList.Items[i];
-			if (profile.jd() == StringResolver.zg(-1291545626) || profile.jd() == StringResolver.zg(-1291545700))
+			if (profile.ShowState() == StringResolver.zg(-1291545626) || profile.ShowState() == StringResolver.zg(-1291545700))
 			{
 				return true;
 			}
@@ -270,17 +270,17 @@ public sealed class ProfileEditorWindow : Window, IComponentConnector
 			ProfileItem profile = (ProfileItem)profileList.Items[i];
 			foreach (ProfileEntry item in list)
 			{
-				if (item.jj == profile.Name.Replace(' ', '_'))
+				if (item.Key == profile.Name.Replace(' ', '_'))
 				{
-					manager.GetSettings().SetValue(StringResolver.zg(-1291522653), item.jj.Replace(' ', '_'), item.jk);
-					manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), item.jj.Replace(' ', '_'), StringResolver.zg(-1291523329), item.jl, null);
-					manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), item.jj.Replace(' ', '_'), StringResolver.zg(-1291523343), item.jm, null);
-					manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), item.jj.Replace(' ', '_'), StringResolver.zg(-1291523357), item.jo, null);
-					manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), item.jj.Replace(' ', '_'), StringResolver.zg(-1291523435), item.jp, null);
-					manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), item.jj.Replace(' ', '_'), StringResolver.zg(-1291523374), item.jn, null);
-					manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), item.jj.Replace(' ', '_'), StringResolver.zg(-1291523411), item.jr, null);
-					manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), item.jj.Replace(' ', '_'), StringResolver.zg(-1291539705), item.js, null);
-					manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), item.jj.Replace(' ', '_'), StringResolver.zg(-1291523448), item.jq, null);
+					manager.GetSettings().SetValue(StringResolver.zg(-1291522653), item.Key.Replace(' ', '_'), item.Path);
+					manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), item.Key.Replace(' ', '_'), StringResolver.zg(-1291523329), item.Default, null);
+					manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), item.Key.Replace(' ', '_'), StringResolver.zg(-1291523343), item.Timeout, null);
+					manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), item.Key.Replace(' ', '_'), StringResolver.zg(-1291523357), item.GitPreferences, null);
+					manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), item.Key.Replace(' ', '_'), StringResolver.zg(-1291523435), item.GlobalGitOption, null);
+					manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), item.Key.Replace(' ', '_'), StringResolver.zg(-1291523374), item.Note, null);
+					manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), item.Key.Replace(' ', '_'), StringResolver.zg(-1291523411), item.FirstKeptValue, null);
+					manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), item.Key.Replace(' ', '_'), StringResolver.zg(-1291539705), item.SecondKeptValue, null);
+					manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), item.Key.Replace(' ', '_'), StringResolver.zg(-1291523448), item.PinState, null);
 				}
 			}
 		}
@@ -308,7 +308,7 @@ public sealed class ProfileEditorWindow : Window, IComponentConnector
 				list.Add(other.Name);
 			}
 		}
-		profile.jd(StringResolver.zg(-1291545626));
+		profile.ShowState(StringResolver.zg(-1291545626));
 		ProfileEditDialog dialog = new ProfileEditDialog(ref profile, list);
 		dialog.Owner = this;
 		dialog.Activate();
@@ -359,8 +359,8 @@ public sealed class ProfileEditorWindow : Window, IComponentConnector
 			}
 		}
 		int selectedIndex = profileList.SelectedIndex;
-		profile.jd(StringResolver.zg(-1291545700));
-		profile.je(profile.Name);
+		profile.ShowState(StringResolver.zg(-1291545700));
+		profile.OriginalName(profile.Name);
 		ProfileEditDialog dialog = new ProfileEditDialog(ref profile, list);
 		dialog.Owner = this;
 		dialog.Activate();
@@ -424,7 +424,7 @@ public sealed class ProfileEditorWindow : Window, IComponentConnector
 		}
 		else
 		{
-			profile.Name = profile.je();
+			profile.Name = profile.OriginalName();
 		}
 	}
 
@@ -438,9 +438,9 @@ public sealed class ProfileEditorWindow : Window, IComponentConnector
 		{
 			profilesDeleted = true;
 			ProfileItem profile = (ProfileItem)profileList.Items[profileList.SelectedIndex];
-			if (profile.je() != null && profile.je() != string.Empty)
+			if (profile.OriginalName() != null && profile.OriginalName() != string.Empty)
 			{
-				deletedProfiles.Add(profile.je());
+				deletedProfiles.Add(profile.OriginalName());
 			}
 			else
 			{
@@ -469,8 +469,8 @@ public sealed class ProfileEditorWindow : Window, IComponentConnector
 		foreach (ProfileEntry project in projects)
 		{
 			ProfileItem profile = new ProfileItem();
-			profile.Name = project.jj.Replace('_', ' ');
-			if (project.jl == StringResolver.zg(-1291528477))
+			profile.Name = project.Key.Replace('_', ' ');
+			if (project.Default == StringResolver.zg(-1291528477))
 			{
 				profile.Default = StringResolver.zg(-1291532781);
 			}
@@ -479,10 +479,10 @@ public sealed class ProfileEditorWindow : Window, IComponentConnector
 				profile.Default = string.Empty;
 			}
 			profile.l1lilliIililI = string.Empty;
-			if (project.jk.Contains(StringResolver.zg(-1291523366)))
+			if (project.Path.Contains(StringResolver.zg(-1291523366)))
 			{
-				profile.Path = project.jk.Substring(0, project.jk.IndexOf('*'));
-				string suffix = project.jk.Substring(project.jk.IndexOf('*') + 1);
+				profile.Path = project.Path.Substring(0, project.Path.IndexOf('*'));
+				string suffix = project.Path.Substring(project.Path.IndexOf('*') + 1);
 				if (suffix != null)
 				{
 					profile.l1lilliIililI = suffix;
@@ -490,39 +490,39 @@ public sealed class ProfileEditorWindow : Window, IComponentConnector
 			}
 			else
 			{
-				profile.Path = project.jk;
+				profile.Path = project.Path;
 			}
-			if (project.jo == string.Empty || project.jo == null)
+			if (project.GitPreferences == string.Empty || project.GitPreferences == null)
 			{
-				profile.jf(string.Empty);
+				profile.GitPreferences = string.Empty;
 			}
 			else
 			{
-				profile.jf(project.jo);
+				profile.GitPreferences = project.GitPreferences;
 			}
-			if (project.jp == string.Empty || project.jp == null)
+			if (project.GlobalGitOption == string.Empty || project.GlobalGitOption == null)
 			{
-				profile.jg(string.Empty);
+				profile.GlobalGitOption(string.Empty);
 			}
 			else
 			{
-				profile.jg(project.jp);
+				profile.GlobalGitOption(project.GlobalGitOption);
 			}
-			if (project.jq == string.Empty || project.jq == null)
+			if (project.PinState == string.Empty || project.PinState == null)
 			{
-				profile.jh(string.Empty);
+				profile.PinState(string.Empty);
 			}
 			else
 			{
-				profile.jh(project.jq);
+				profile.PinState(project.PinState);
 			}
-			if (project.jm == string.Empty || project.jm == null)
+			if (project.Timeout == string.Empty || project.Timeout == null)
 			{
 				profile.Timeout = StringResolver.zg(-1291518709);
 			}
 			else
 			{
-				profile.Timeout = project.jm;
+				profile.Timeout = project.Timeout;
 			}
 			this.profileList.Items.Add(profile);
 			if (profile.Name.Equals(activeProject))

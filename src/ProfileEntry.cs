@@ -1,19 +1,20 @@
 namespace App.Notes;
 
 /// <summary>
-/// One stored profile as SettingsStore.ReadProfiles() reads it: jj is its key, jk its value (the path),
-/// and jl to js the attributes ProfileEditorWindow.RewriteProfileOrder writes back from them.
+/// One stored profile as SettingsStore.ReadProfiles() reads it: its key, its value (the path), and
+/// the attributes ProfileEditorWindow.RewriteProfileOrder writes back from them. The two kept
+/// values are carried over unchanged when a profile is edited.
 /// </summary>
 public sealed class ProfileEntry
 {
-    public string jj;
-    public string jk;
-    public string jl;
-    public string jm;
-    public string jn;
-    public string jo;
-    public string jp;
-    public string jq;
-    public string jr;
-    public string js;
+    public string Key;
+    public string Path;
+    public string Default;
+    public string Timeout;
+    public string Note;
+    public string GitPreferences;
+    public string GlobalGitOption;
+    public string PinState;
+    public string FirstKeptValue;
+    public string SecondKeptValue;
 }

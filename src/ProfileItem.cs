@@ -1,9 +1,7 @@
 namespace App.Notes;
 
 /// <summary>
-/// A profile as ProfileEditorWindow lists it and ProfileEditDialog edits it. Some values are
-/// reached under two names: ShowState is jd (the edit state), DisplayName is je (the name before
-/// the edit), jf is GitPreferences and GlobalGitOption is jg.
+/// A profile as ProfileEditorWindow lists it and ProfileEditDialog edits it.
 /// </summary>
 public sealed class ProfileItem
 {
@@ -30,77 +28,48 @@ public sealed class ProfileItem
     /// </summary>
     public string l1lilliIililI { get; set; }
 
-    public string jd()
+    /// <summary>
+    /// The edit state: whether the profile was added or edited.
+    /// </summary>
+    public string ShowState()
     {
         return state;
     }
 
-    public void jd(string value)
+    public void ShowState(string value)
     {
         state = value;
     }
 
-    public string ShowState()
-    {
-        return jd();
-    }
-
-    public void ShowState(string value)
-    {
-        jd(value);
-    }
-
-    public string je()
+    /// <summary>
+    /// The name before the edit.
+    /// </summary>
+    public string OriginalName()
     {
         return originalName;
     }
 
-    public void je(string value)
+    public void OriginalName(string value)
     {
         originalName = value;
     }
 
-    public string DisplayName()
-    {
-        return je();
-    }
-
-    public string jf()
-    {
-        return GitPreferences;
-    }
-
-    public void jf(string value)
-    {
-        GitPreferences = value;
-    }
-
-    public string jg()
+    public string GlobalGitOption()
     {
         return globalGitOption;
     }
 
-    public void jg(string value)
+    public void GlobalGitOption(string value)
     {
         globalGitOption = value;
     }
 
-    public string GlobalGitOption()
-    {
-        return jg();
-    }
-
-    public void GlobalGitOption(string value)
-    {
-        jg(value);
-    }
-
-    public string jh()
+    public string PinState()
     {
         return pinState;
     }
 
-    public void jh(string value)
+    public void PinState(string value)
     {
         pinState = value;
     }

@@ -20,17 +20,17 @@ public sealed class ProjectInfo
     /// </summary>
     public string ProjectName => PageHelper.biw(key);
 
-    public string gs()
+    public string Key()
     {
         return key;
     }
 
-    public string gx()
+    public string Note()
     {
         return note;
     }
 
-    public void gx(string value)
+    public void Note(string value)
     {
         note = value;
     }

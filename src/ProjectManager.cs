@@ -80,13 +80,13 @@ public sealed class ProjectManager
     /// </summary>
     public void LoadProjects()
     {
-        string chosen = ((ProjectInfo)m_SelectedProject)?.gs();
+        string chosen = ((ProjectInfo)m_SelectedProject)?.Key();
         List<ProfileEntry> profiles = settings.ReadProfiles();
-        Projects = profiles.Select(p => new ProjectInfo(p.jj, p.jn)).ToList();
-        int index = profiles.FindIndex(p => p.jj == chosen);
+        Projects = profiles.Select(p => new ProjectInfo(p.Key, p.Note)).ToList();
+        int index = profiles.FindIndex(p => p.Key == chosen);
         if (index < 0)
         {
-            index = profiles.FindIndex(p => p.jl != string.Empty);
+            index = profiles.FindIndex(p => p.Default != string.Empty);
         }
         m_SelectedProject = Projects.Count == 0 ? null : Projects[Math.Max(index, 0)];
     }
@@ -260,7 +260,7 @@ public sealed class ProjectManager
         MainWindow window = GetMainWindow();
         if (window != null)
         {
-            LoadDocument(StringResolver.zg(-1291523374), ((ProjectInfo)m_SelectedProject)?.gx() ?? string.Empty, ref window.NoteView, string.Empty);
+            LoadDocument(StringResolver.zg(-1291523374), ((ProjectInfo)m_SelectedProject)?.Note() ?? string.Empty, ref window.NoteView, string.Empty);
         }
     }
 

@@ -140,16 +140,16 @@ public sealed class SettingsStore
         string Read(XElement item, int name) => (string)ItemAttribute(item, StringResolver.zg(name))?.Attribute("value") ?? string.Empty;
         return (Section(ProfileSection, false)?.Elements("item") ?? Enumerable.Empty<XElement>()).Select(item => new ProfileEntry
         {
-            jj = (string)item.Attribute("key"),
-            jk = (string)item.Attribute("value"),
-            jl = Read(item, -1291523329),
-            jm = Read(item, -1291523343),
-            jn = Read(item, -1291523374),
-            jo = Read(item, -1291523357),
-            jp = Read(item, -1291523435),
-            jq = Read(item, -1291523448),
-            jr = Read(item, -1291523411),
-            js = Read(item, -1291539705)
+            Key = (string)item.Attribute("key"),
+            Path = (string)item.Attribute("value"),
+            Default = Read(item, -1291523329),
+            Timeout = Read(item, -1291523343),
+            Note = Read(item, -1291523374),
+            GitPreferences = Read(item, -1291523357),
+            GlobalGitOption = Read(item, -1291523435),
+            PinState = Read(item, -1291523448),
+            FirstKeptValue = Read(item, -1291523411),
+            SecondKeptValue = Read(item, -1291539705)
         }).ToList();
     }
 

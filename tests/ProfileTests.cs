@@ -26,11 +26,11 @@ public class ProfileTests
     {
         return manager.GetSettings().ReadProfiles().Select(p =>
         {
-            ProfileItem item = new ProfileItem { Name = p.jj.Replace('_', ' '), Path = p.jk, l1lilliIililI = string.Empty, Timeout = p.jm };
-            item.Default = p.jl == Yes ? StringResolver.zg(-1291532781) : string.Empty;
-            item.jf(p.jo);
-            item.jg(p.jp);
-            item.jh(p.jq);
+            ProfileItem item = new ProfileItem { Name = p.Key.Replace('_', ' '), Path = p.Path, l1lilliIililI = string.Empty, Timeout = p.Timeout };
+            item.Default = p.Default == Yes ? StringResolver.zg(-1291532781) : string.Empty;
+            item.GitPreferences = p.GitPreferences;
+            item.GlobalGitOption(p.GlobalGitOption);
+            item.PinState(p.PinState);
             return item;
         }).ToList();
     }
@@ -59,15 +59,15 @@ public class ProfileTests
         manager.BackupSettings();
         deleted.ForEach(name => store.DeleteProfile(name.Replace(' ', '_')));
         string defaultName = items.FirstOrDefault(p => p.Default != string.Empty)?.Name.Replace(' ', '_') ?? string.Empty;
-        bool hasChanges = items.Any(p => p.jd() == Added || p.jd() == Edited);
+        bool hasChanges = items.Any(p => p.ShowState() == Added || p.ShowState() == Edited);
         if (hasChanges)
         {
-            items.ForEach(p => store.WriteAttribute(Section, (p.je() ?? p.Name).Replace(' ', '_'), Attribute(-1291523329), string.Empty, null));
+            items.ForEach(p => store.WriteAttribute(Section, (p.OriginalName() ?? p.Name).Replace(' ', '_'), Attribute(-1291523329), string.Empty, null));
         }
         foreach (ProfileItem profile in items)
         {
             string name = profile.Name.Replace(' ', '_');
-            if (profile.jd() == Added)
+            if (profile.ShowState() == Added)
             {
                 store.SetValue(Section, name, profile.Path);
                 if (profile.Default != string.Empty)
@@ -76,19 +76,19 @@ public class ProfileTests
                     store.WriteAttribute(Section, name, Attribute(-1291523329), Yes, null);
                 }
                 store.WriteAttribute(Section, name, Attribute(-1291523343), profile.Timeout, null);
-                store.WriteAttribute(Section, name, Attribute(-1291523357), profile.jf(), null);
-                store.WriteAttribute(Section, name, Attribute(-1291523435), profile.jg(), null);
-                store.WriteAttribute(Section, name, Attribute(-1291523448), profile.jh(), null);
+                store.WriteAttribute(Section, name, Attribute(-1291523357), profile.GitPreferences, null);
+                store.WriteAttribute(Section, name, Attribute(-1291523435), profile.GlobalGitOption(), null);
+                store.WriteAttribute(Section, name, Attribute(-1291523448), profile.PinState(), null);
             }
-            else if (profile.jd() == Edited)
+            else if (profile.ShowState() == Edited)
             {
                 List<ProfileEntry> list = store.ReadProfiles();
-                string old = profile.je().Replace(' ', '_');
+                string old = profile.OriginalName().Replace(' ', '_');
                 string firstValue = string.Empty;
                 store.ReadAttribute(Section, old, Attribute(-1291523411), ref firstValue);
                 string secondValue = string.Empty;
                 store.ReadAttribute(Section, old, Attribute(-1291539705), ref secondValue);
-                if (profile.je() != name)
+                if (profile.OriginalName() != name)
                 {
                     store.RenameProfile(old, name);
                     store.RenameSection(Attribute(-1291524061) + old, Attribute(-1291524061) + name);
@@ -98,11 +98,11 @@ public class ProfileTests
                 store.WriteAttribute(Section, name, Attribute(-1291523343), profile.Timeout, null);
                 store.WriteAttribute(Section, name, Attribute(-1291523411), firstValue, null);
                 store.WriteAttribute(Section, name, Attribute(-1291539705), secondValue, null);
-                store.WriteAttribute(Section, name, Attribute(-1291523357), profile.jf(), null);
-                store.WriteAttribute(Section, name, Attribute(-1291523435), profile.jg(), null);
-                store.WriteAttribute(Section, name, Attribute(-1291523448), profile.jh(), null);
-                list.Where(e => e.jj.Replace('_', ' ') == profile.je()).ToList().ForEach(e => store.WriteAttribute(Section, name, Attribute(-1291523374), e.jn, null));
-                profile.je(profile.Name);
+                store.WriteAttribute(Section, name, Attribute(-1291523357), profile.GitPreferences, null);
+                store.WriteAttribute(Section, name, Attribute(-1291523435), profile.GlobalGitOption(), null);
+                store.WriteAttribute(Section, name, Attribute(-1291523448), profile.PinState(), null);
+                list.Where(e => e.Key.Replace('_', ' ') == profile.OriginalName()).ToList().ForEach(e => store.WriteAttribute(Section, name, Attribute(-1291523374), e.Note, null));
+                profile.OriginalName(profile.Name);
             }
         }
         if (hasChanges)
@@ -111,17 +111,17 @@ public class ProfileTests
         }
         List<ProfileEntry> stored = store.ReadProfiles();
         store.ClearSection(Section);
-        foreach (ProfileEntry item in items.SelectMany(p => stored.Where(e => e.jj == p.Name.Replace(' ', '_'))))
+        foreach (ProfileEntry item in items.SelectMany(p => stored.Where(e => e.Key == p.Name.Replace(' ', '_'))))
         {
-            store.SetValue(Section, item.jj, item.jk);
-            store.WriteAttribute(Section, item.jj, Attribute(-1291523329), item.jl, null);
-            store.WriteAttribute(Section, item.jj, Attribute(-1291523343), item.jm, null);
-            store.WriteAttribute(Section, item.jj, Attribute(-1291523357), item.jo, null);
-            store.WriteAttribute(Section, item.jj, Attribute(-1291523435), item.jp, null);
-            store.WriteAttribute(Section, item.jj, Attribute(-1291523374), item.jn, null);
-            store.WriteAttribute(Section, item.jj, Attribute(-1291523411), item.jr, null);
-            store.WriteAttribute(Section, item.jj, Attribute(-1291539705), item.js, null);
-            store.WriteAttribute(Section, item.jj, Attribute(-1291523448), item.jq, null);
+            store.SetValue(Section, item.Key, item.Path);
+            store.WriteAttribute(Section, item.Key, Attribute(-1291523329), item.Default, null);
+            store.WriteAttribute(Section, item.Key, Attribute(-1291523343), item.Timeout, null);
+            store.WriteAttribute(Section, item.Key, Attribute(-1291523357), item.GitPreferences, null);
+            store.WriteAttribute(Section, item.Key, Attribute(-1291523435), item.GlobalGitOption, null);
+            store.WriteAttribute(Section, item.Key, Attribute(-1291523374), item.Note, null);
+            store.WriteAttribute(Section, item.Key, Attribute(-1291523411), item.FirstKeptValue, null);
+            store.WriteAttribute(Section, item.Key, Attribute(-1291539705), item.SecondKeptValue, null);
+            store.WriteAttribute(Section, item.Key, Attribute(-1291523448), item.PinState, null);
         }
         store.Save();
         manager.ClearSelectedProject();
@@ -132,7 +132,7 @@ public class ProfileTests
     {
         ProjectManager manager = new ProjectManager(path);
         manager.LoadProjects();
-        return manager.Projects.Select(p => p.gs()).Append(((ProjectInfo)manager.m_SelectedProject).gs()).ToList();
+        return manager.Projects.Select(p => p.Key()).Append(((ProjectInfo)manager.m_SelectedProject).Key()).ToList();
     }
 
     [Fact]
@@ -141,21 +141,21 @@ public class ProfileTests
         string path = TempSettings.NewPath();
         ProjectManager manager = new ProjectManager(path);
         ProfileItem alpha = Dialog(new ProfileItem(), "Alpha One", "/src/alpha", true, "user.name=a");
-        alpha.jd(Added);
+        alpha.ShowState(Added);
         Save(manager, Open(manager).Append(alpha).ToList(), new List<string>());
         ProfileItem beta = Dialog(new ProfileItem(), "Beta", "/src/beta", false, string.Empty);
-        beta.jd(Added);
+        beta.ShowState(Added);
         Save(manager, Open(manager).Append(beta).ToList(), new List<string>());
         Assert.Equal(new[] { "Alpha_One", "Beta", "Alpha_One" }, Reload(path));
-        Assert.Equal("-c", manager.GetSettings().ReadProfiles()[1].jp);
+        Assert.Equal("-c", manager.GetSettings().ReadProfiles()[1].GlobalGitOption);
 
-        // Edit_Click: the name before the edit is kept with je; a second save in the same window
+        // Edit_Click: the name before the edit is kept with OriginalName; a second save in the same window
         // keeps the values that only the edit carries over.
         manager.GetSettings().WriteAttribute(Section, "Alpha_One", Attribute(-1291523411), "first", null);
         manager.GetSettings().WriteAttribute(Section, "Alpha_One", Attribute(-1291539705), "second", null);
         List<ProfileItem> items = Open(manager);
-        items[0].jd(Edited);
-        items[0].je(items[0].Name);
+        items[0].ShowState(Edited);
+        items[0].OriginalName(items[0].Name);
         Dialog(items[0], "Gamma", "/src/gamma", true, "user.name=g");
         Save(manager, items, new List<string>());
         Save(manager, items, new List<string>());
@@ -165,7 +165,7 @@ public class ProfileTests
         items = Open(manager);
         Save(manager, items.Take(1).ToList(), new List<string> { items[1].Name });
         ProfileEntry gamma = Assert.Single(manager.GetSettings().ReadProfiles());
-        Assert.Equal(new[] { "Gamma", "/src/gamma", Yes, "10", "user.name=g", "-c", "first", "second" }, new[] { gamma.jj, gamma.jk, gamma.jl, gamma.jm, gamma.jo, gamma.jp, gamma.jr, gamma.js });
+        Assert.Equal(new[] { "Gamma", "/src/gamma", Yes, "10", "user.name=g", "-c", "first", "second" }, new[] { gamma.Key, gamma.Path, gamma.Default, gamma.Timeout, gamma.GitPreferences, gamma.GlobalGitOption, gamma.FirstKeptValue, gamma.SecondKeptValue });
         Assert.Equal(new[] { "Gamma", "Gamma" }, Reload(path));
     }
 
@@ -178,16 +178,16 @@ public class ProfileTests
             manager.GetSettings().SetValue(Section, name, "/" + name);
         }
         manager.LoadProjects();
-        Assert.Equal("One", ((ProjectInfo)manager.m_SelectedProject).gs());
+        Assert.Equal("One", ((ProjectInfo)manager.m_SelectedProject).Key());
 
         manager.GetSettings().WriteAttribute(Section, "Two", Attribute(-1291523329), Yes, null);
         manager.m_SelectedProject = manager.Projects[2];
         manager.LoadProjects();
-        Assert.Equal("Three", ((ProjectInfo)manager.m_SelectedProject).gs());
+        Assert.Equal("Three", ((ProjectInfo)manager.m_SelectedProject).Key());
 
         manager.ClearSelectedProject();
         manager.LoadProjects();
-        Assert.Equal("Two", ((ProjectInfo)manager.m_SelectedProject).gs());
+        Assert.Equal("Two", ((ProjectInfo)manager.m_SelectedProject).Key());
     }
 
     [Fact]
@@ -201,16 +201,16 @@ public class ProfileTests
         // NoteEditorWindow.SaveNote with text in the box, then SavePinState from the check box.
         ProjectInfo project = (ProjectInfo)manager.m_SelectedProject;
         string note = "<Section><Paragraph>Call <Hyperlink NavigateUri=\"https://example.com\">back</Hyperlink></Paragraph></Section>";
-        manager.GetSettings().WriteAttribute(Section, project.gs(), Attribute(-1291523374), note, (ProfileOptions)null);
-        project.gx(note);
+        manager.GetSettings().WriteAttribute(Section, project.Key(), Attribute(-1291523374), note, (ProfileOptions)null);
+        project.Note(note);
         manager.m_SelectedProject = project;
-        manager.GetSettings().WriteAttribute(Section, ((ProjectInfo)manager.m_SelectedProject).gs(), Attribute(-1291523448), Yes, (ProfileOptions)null);
+        manager.GetSettings().WriteAttribute(Section, ((ProjectInfo)manager.m_SelectedProject).Key(), Attribute(-1291523448), Yes, (ProfileOptions)null);
         manager.GetSettings().Save();
 
         ProjectManager reopened = new ProjectManager(path);
         reopened.LoadProjects();
         Assert.Equal("My Repo", ((ProjectInfo)reopened.m_SelectedProject).ProjectName);
-        Assert.Equal(note, ((ProjectInfo)reopened.m_SelectedProject).gx());
+        Assert.Equal(note, ((ProjectInfo)reopened.m_SelectedProject).Note());
         string pin = string.Empty;
         reopened.GetSettings().ReadAttribute(Section, "My_Repo", Attribute(-1291523448), ref pin);
         Assert.Equal(Yes, pin);
@@ -221,7 +221,7 @@ public class ProfileTests
         // SaveNote with an empty box: the cleared note is kept aside first.
         reopened.BackupValue(Attribute(-1291523374), note);
         reopened.GetSettings().WriteAttribute(Section, "My_Repo", Attribute(-1291523374), string.Empty, (ProfileOptions)null);
-        Assert.Equal(string.Empty, reopened.GetSettings().ReadProfiles()[0].jn);
+        Assert.Equal(string.Empty, reopened.GetSettings().ReadProfiles()[0].Note);
         Assert.Equal(note, reopened.GetSettings().GetValue("Backup", Attribute(-1291523374)));
     }
 }
