@@ -208,18 +208,18 @@ public sealed partial class ChangeLogWindow : Window
         ChangeEntry obj = null;
         obj = (ChangeEntry)entryList.Items[entryList.SelectedIndex];
         string value = string.Empty;
-        reportWriter.yn(ref value, StringResolver.zg(-1291555597));
-        reportWriter.yn(ref value, StringResolver.zg(-1291533622) + obj.xi + StringResolver.zg(-1291533690));
-        reportWriter.yo(ref value);
+        reportWriter.AddLine(ref value, StringResolver.zg(-1291555597));
+        reportWriter.AddLine(ref value, StringResolver.zg(-1291533622) + obj.xi + StringResolver.zg(-1291533690));
+        reportWriter.AddRule(ref value);
         // DateTime.Parse throws on an unparsable xl; from the double-click path this is swallowed
         // and no report opens.
         DateTime dateTime = DateTime.Parse(obj.xl);
-        reportWriter.ym(ref value, StringResolver.zg(-1291534857), obj.xj, string.Empty, StringResolver.zg(-1291532716), StringResolver.zg(-1291533494));
-        reportWriter.ym(ref value, StringResolver.zg(-1291533475), obj.xk, string.Empty, StringResolver.zg(-1291532716), StringResolver.zg(-1291533494));
-        reportWriter.ym(ref value, StringResolver.zg(-1291533558), dateTime.ToLongDateString(), StringResolver.zg(-1291533509), StringResolver.zg(-1291532716), StringResolver.zg(-1291533494));
-        reportWriter.ym(ref value, StringResolver.zg(-1291555495), obj.xm, StringResolver.zg(-1291533509), StringResolver.zg(-1291532716), StringResolver.zg(-1291533494));
-        reportWriter.yn(ref value);
-        reportWriter.yn(ref value, StringResolver.zg(-1291555510) + obj.xo);
+        reportWriter.AddRow(ref value, StringResolver.zg(-1291534857), obj.xj, string.Empty, StringResolver.zg(-1291532716), StringResolver.zg(-1291533494));
+        reportWriter.AddRow(ref value, StringResolver.zg(-1291533475), obj.xk, string.Empty, StringResolver.zg(-1291532716), StringResolver.zg(-1291533494));
+        reportWriter.AddRow(ref value, StringResolver.zg(-1291533558), dateTime.ToLongDateString(), StringResolver.zg(-1291533509), StringResolver.zg(-1291532716), StringResolver.zg(-1291533494));
+        reportWriter.AddRow(ref value, StringResolver.zg(-1291555495), obj.xm, StringResolver.zg(-1291533509), StringResolver.zg(-1291532716), StringResolver.zg(-1291533494));
+        reportWriter.AddLine(ref value);
+        reportWriter.AddLine(ref value, StringResolver.zg(-1291555510) + obj.xo);
         // Marker strings used for filtering in LoadEntries are removed or replaced before the HTML
         // is shown.
         ShowReport(value.Replace(StringResolver.zg(-1291533351), StringResolver.zg(-1291523532)).Replace(StringResolver.zg(-1291532357), string.Empty).Replace(StringResolver.zg(-1291533217), string.Empty));

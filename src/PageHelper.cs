@@ -47,7 +47,7 @@ public sealed class PageHelper
     /// <summary>
     /// A title kept in stored form, with underscores for spaces, as display text.
     /// </summary>
-    public static string biw(string title)
+    public static string ToDisplayText(string title)
     {
         return title.Replace('_', ' ');
     }

@@ -18,7 +18,7 @@ public sealed class ProjectInfo
     /// <summary>
     /// The key with '_' shown as ' ', as profile names are kept.
     /// </summary>
-    public string ProjectName => PageHelper.biw(key);
+    public string ProjectName => PageHelper.ToDisplayText(key);
 
     public string Key()
     {

@@ -8,17 +8,17 @@ namespace App.Notes;
 /// </summary>
 public sealed class ReportWriter
 {
-    public void yn(ref string html, string text)
+    public void AddLine(ref string html, string text)
     {
         html += text + "<br/>";
     }
 
-    public void yn(ref string html)
+    public void AddLine(ref string html)
     {
-        yn(ref html, string.Empty);
+        AddLine(ref html, string.Empty);
     }
 
-    public void yo(ref string html)
+    public void AddRule(ref string html)
     {
         html += "<hr/>";
     }
@@ -26,8 +26,8 @@ public sealed class ReportWriter
     /// <summary>
     /// A row: the label, then the value between open and close, then the suffix.
     /// </summary>
-    public void ym(ref string html, string label, string value, string suffix, string open, string close)
+    public void AddRow(ref string html, string label, string value, string suffix, string open, string close)
     {
-        yn(ref html, label + open + WebUtility.HtmlEncode(value) + close + suffix);
+        AddLine(ref html, label + open + WebUtility.HtmlEncode(value) + close + suffix);
     }
 }

@@ -33,7 +33,7 @@ namespace App.Notes
 			titleBlock = (TextBlock)FindName(StringResolver.zg(-1291524983));
 			messageBlock = (TextBlock)FindName(StringResolver.zg(-1291524944));
 			sourceBox.Document.PageWidth = 1000.0;
-			titleBlock.Text = PageHelper.biw(title);
+			titleBlock.Text = PageHelper.ToDisplayText(title);
 			messageBlock.Text = message;
 			// Newlines become carriage returns before the text goes into the rich text box, so the
 			// marking offsets are counted on the converted text.
@@ -103,7 +103,7 @@ namespace App.Notes
 					inputBox.Focus();
 					return;
 				}
-				string transformed = TextTransformer.zt(inputBox.Text, TextTransformer.TransformMode.Default, host);
+				string transformed = TextTransformer.Transform(inputBox.Text, TextTransformer.TransformMode.Default, host);
 				Mouse.OverrideCursor = null;
 				// When this check is true the transformed text is discarded and the input stays
 				// unchanged.

@@ -33,7 +33,7 @@ public static class TextTransformer
     /// The translated text, one line for each line of text; or, when the service refuses, its
     /// error answer as it came (ProjectManager.IsServiceError tells the two apart).
     /// </summary>
-    public static string zt(string text, TransformMode mode, ProjectManager host)
+    public static string Transform(string text, TransformMode mode, ProjectManager host)
     {
         SettingsStore settings = host.GetSettings();
         PageHelper helper = new PageHelper();

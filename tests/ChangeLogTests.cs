@@ -37,15 +37,15 @@ public class ChangeLogTests
         entry.xs("Fixed the start");
         ReportWriter reportWriter = new ReportWriter();
         string value = string.Empty;
-        reportWriter.yn(ref value, Text(-1291555597));
-        reportWriter.yn(ref value, Text(-1291533622) + entry.xi + Text(-1291533690));
-        reportWriter.yo(ref value);
+        reportWriter.AddLine(ref value, Text(-1291555597));
+        reportWriter.AddLine(ref value, Text(-1291533622) + entry.xi + Text(-1291533690));
+        reportWriter.AddRule(ref value);
         DateTime dateTime = DateTime.Parse(entry.xl);
-        reportWriter.ym(ref value, Text(-1291534857), entry.xj, string.Empty, Text(-1291532716), Text(-1291533494));
-        reportWriter.ym(ref value, Text(-1291533558), dateTime.ToLongDateString(), Text(-1291533509), Text(-1291532716), Text(-1291533494));
-        reportWriter.ym(ref value, Text(-1291555495), entry.xm, Text(-1291533509), Text(-1291532716), Text(-1291533494));
-        reportWriter.yn(ref value);
-        reportWriter.yn(ref value, Text(-1291555510) + entry.xo);
+        reportWriter.AddRow(ref value, Text(-1291534857), entry.xj, string.Empty, Text(-1291532716), Text(-1291533494));
+        reportWriter.AddRow(ref value, Text(-1291533558), dateTime.ToLongDateString(), Text(-1291533509), Text(-1291532716), Text(-1291533494));
+        reportWriter.AddRow(ref value, Text(-1291555495), entry.xm, Text(-1291533509), Text(-1291532716), Text(-1291533494));
+        reportWriter.AddLine(ref value);
+        reportWriter.AddLine(ref value, Text(-1291555510) + entry.xo);
 
         Assert.Contains(Text(-1291533622) + "Crash on start" + Text(-1291533690), value);
         Assert.Contains(Text(-1291534857) + Text(-1291532716) + "Core &lt;UI&gt;" + Text(-1291533494), value);
@@ -72,12 +72,12 @@ public class ChangeLogTests
         host.GetSettings().SetValue("Setting", "BaiduAPIAddress", service.Address);
 
         string text = "Grüße & mehr\nzweite Zeile";
-        string translated = TextTransformer.zt(text, TextTransformer.TransformMode.Default, host);
+        string translated = TextTransformer.Transform(text, TextTransformer.TransformMode.Default, host);
         Assert.Equal(text, translated);
         Assert.False(host.IsServiceError(translated));
 
         host.GetSettings().SetValue("Setting", "BaiduAPIKey", PageHelper.Encode(helper.Encrypt("wrong")));
-        string refused = TextTransformer.zt(text, TextTransformer.TransformMode.Default, host);
+        string refused = TextTransformer.Transform(text, TextTransformer.TransformMode.Default, host);
         Assert.Contains("54001", refused);
         Assert.True(host.IsServiceError(refused));
     }
