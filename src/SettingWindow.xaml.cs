@@ -19,7 +19,7 @@ namespace App.Notes
 {
     public sealed partial class SettingsWindow : Window
     {
-        ProjectManager _ManMenu;
+        ProjectManager _Manager;
         List<AccountEntry> _PowerCommands;
         List<AccountEntry> _DeleteList;
         string _SmtpPassword = string.Empty;
@@ -34,21 +34,21 @@ namespace App.Notes
         /// Builds the dialog from the stored settings. The entry store is reloaded first, so the
         /// working list starts from what is saved, not from edits left in memory.
         /// </summary>
-        public SettingsWindow(ProjectManager b)
+        public SettingsWindow(ProjectManager manager)
         {
-            _ManMenu = b;
+            _Manager = manager;
             InitializeComponent();
-            MailProfile _tlink;
-            string curValue, _useHistory;
+            MailProfile _mailProfile;
+            string _baiduAccount, _baiduApiKey;
             PageHelper _SecurityCore = new PageHelper();
             _PowerCommands = new List<AccountEntry>();
-            _ManMenu.GetEntryStore().Load(_ManMenu);
-            string _linkMenu, _keywordMenu, _commandMenu, _useMenu, _unUseMenu, _startMenu, _useDeveloper, _logError;
-            foreach (AccountEntry keyValuePair in _ManMenu.Entries)
+            _Manager.GetEntryStore().Load(_Manager);
+            string _copyCommandDir, _allowHotKey, _searchFolder, _searchKey, _searchCommand, _incommand, _searchFilePath, _searchFile;
+            foreach (AccountEntry entry in _Manager.Entries)
             {
-                // The dialog edits clones only. Changes reach _ManMenu.Entries only when Save
+                // The dialog edits clones only. Changes reach _Manager.Entries only when Save
                 // rebuilds that list, so Close discards them.
-                _PowerCommands.Add(keyValuePair.Clone());
+                _PowerCommands.Add(entry.Clone());
             }
 
             _DeleteList = new List<AccountEntry>();
@@ -72,22 +72,22 @@ namespace App.Notes
 
             // When nothing is stored, "$filename" is shown. Save writes the same default for an
             // empty box, so the two stay in step.
-            _startMenu = _ManMenu.GetSettings().GetValue("Setting", "Incommand");
-            if (!string.IsNullOrEmpty(_startMenu))
+            _incommand = _Manager.GetSettings().GetValue("Setting", "Incommand");
+            if (!string.IsNullOrEmpty(_incommand))
             {
-                txtIncommandSetting.Text = _startMenu;
+                txtIncommandSetting.Text = _incommand;
             }
             else
             {
                 txtIncommandSetting.Text = "$filename";
             }
 
-            if (_ManMenu.GetSettings().GetValue("Setting", "IsWriteLog") == "True")
+            if (_Manager.GetSettings().GetValue("Setting", "IsWriteLog") == "True")
             {
                 ckbSmtpEnableLog.IsChecked = true;
             }
 
-            if (_ManMenu.GetSettings().GetValue("Setting", "ShowOnlyList") == "True")
+            if (_Manager.GetSettings().GetValue("Setting", "ShowOnlyList") == "True")
             {
                 ckbShowOnlyList.IsChecked = true;
             }
@@ -97,31 +97,31 @@ namespace App.Notes
             }
 
             ckbCopyCommand.IsChecked = false;
-            _linkMenu = _ManMenu.GetSettings().GetValue("Setting", "CopyCommandDir");
-            if (_linkMenu != null && _linkMenu != string.Empty && _linkMenu == "True")
+            _copyCommandDir = _Manager.GetSettings().GetValue("Setting", "CopyCommandDir");
+            if (_copyCommandDir != null && _copyCommandDir != string.Empty && _copyCommandDir == "True")
             {
                 ckbCopyCommand.IsChecked = true;
             }
 
             ckbAllowHotKey.IsChecked = false;
-            _keywordMenu = _ManMenu.GetSettings().GetValue("Setting", "AllowHotKey");
-            if (_keywordMenu != null && _keywordMenu != string.Empty && _keywordMenu == "True")
+            _allowHotKey = _Manager.GetSettings().GetValue("Setting", "AllowHotKey");
+            if (_allowHotKey != null && _allowHotKey != string.Empty && _allowHotKey == "True")
             {
                 ckbAllowHotKey.IsChecked = true;
             }
 
-            _commandMenu = _ManMenu.GetSettings().GetValue("Setting", "SearchFolder");
-            _useMenu = _ManMenu.GetSettings().GetValue("Setting", "SearchKey");
-            _unUseMenu = _ManMenu.GetSettings().GetValue("Setting", "SearchCommand");
+            _searchFolder = _Manager.GetSettings().GetValue("Setting", "SearchFolder");
+            _searchKey = _Manager.GetSettings().GetValue("Setting", "SearchKey");
+            _searchCommand = _Manager.GetSettings().GetValue("Setting", "SearchCommand");
             // The "WPF" fallback applies only to an empty string. A null value is kept as it is.
-            SearchCommand = _unUseMenu == string.Empty ? "WPF" : _unUseMenu;
-            txtSearch.Text = _commandMenu;
-            txtSearchCommand.Text = _unUseMenu;
-            txtSearchKey.Text = _useMenu;
+            SearchCommand = _searchCommand == string.Empty ? "WPF" : _searchCommand;
+            txtSearch.Text = _searchFolder;
+            txtSearchCommand.Text = _searchCommand;
+            txtSearchKey.Text = _searchKey;
 
             // The stored flag says "exclude", so "True" selects rdoNotRun. Save writes it back
             // from rdoNotRun.
-            if (_ManMenu.GetSettings().GetValue("Setting", "IsExcludeRefDir") == "True")
+            if (_Manager.GetSettings().GetValue("Setting", "IsExcludeRefDir") == "True")
             {
                 rdoRun.IsChecked = false;
                 rdoNotRun.IsChecked = true;
@@ -132,7 +132,7 @@ namespace App.Notes
                 rdoNotRun.IsChecked = false;
             }
 
-            if (_ManMenu.GetSettings().GetValue("Setting", "AllowCMD") == "True")
+            if (_Manager.GetSettings().GetValue("Setting", "AllowCMD") == "True")
             {
                 ckbAllowCMD.IsChecked = true;
             }
@@ -141,7 +141,7 @@ namespace App.Notes
                 ckbAllowCMD.IsChecked = false;
             }
 
-            if (_ManMenu.GetSettings().GetValue("Setting", "AllowBatch") == "True")
+            if (_Manager.GetSettings().GetValue("Setting", "AllowBatch") == "True")
             {
                 ckbAllowBatch.IsChecked = true;
             }
@@ -150,7 +150,7 @@ namespace App.Notes
                 ckbAllowBatch.IsChecked = false;
             }
 
-            if (_ManMenu.GetSettings().GetValue("Setting", "RunByAdmin") == "True")
+            if (_Manager.GetSettings().GetValue("Setting", "RunByAdmin") == "True")
             {
                 ckbRunAdmin.IsChecked = true;
             }
@@ -167,13 +167,13 @@ namespace App.Notes
             pswSmtpPassword = (PasswordBox)FindName("pswSmtpPassword");
             pswHideSmtpPassword = (PasswordBox)FindName("pswHideSmtpPassword");
 
-            _tlink = _ManMenu.GetSettings().ReadMailProfile(ref _ManMenu);
-            txtSmtpServer.Text = _tlink.Host;
-            txtSmtpPort.Text = _tlink.Port;
+            _mailProfile = _Manager.GetSettings().ReadMailProfile(ref _Manager);
+            txtSmtpServer.Text = _mailProfile.Host;
+            txtSmtpPort.Text = _mailProfile.Port;
 
             // Only the exact string "True" counts as active. Save writes an empty string for
             // inactive, and that also reads back here as unchecked.
-            if (_tlink.Active == "True")
+            if (_mailProfile.Active == "True")
             {
                 chkSmtpActive.IsChecked = true;
             }
@@ -182,14 +182,14 @@ namespace App.Notes
                 chkSmtpActive.IsChecked = false;
             }
 
-            txtHideSmtpClientAccount.Text = _tlink.UserName;
-            txtSmtpAccount.Text = _tlink.MailAddress;
+            txtHideSmtpClientAccount.Text = _mailProfile.UserName;
+            txtSmtpAccount.Text = _mailProfile.MailAddress;
 
             // Stored secrets are decoded first and then decrypted. This is the reverse of Save,
             // which encrypts and then encodes.
-            if (_tlink.Password != null && _tlink.Password != string.Empty)
+            if (_mailProfile.Password != null && _mailProfile.Password != string.Empty)
             {
-                _SmtpPassword = _SecurityCore.Decrypt(PageHelper.Decode(_tlink.Password));
+                _SmtpPassword = _SecurityCore.Decrypt(PageHelper.Decode(_mailProfile.Password));
                 // The decrypted value is kept in _SmtpPassword so Save can tell whether the
                 // password was edited.
                 pswSmtpPassword.Password = _SmtpPassword;
@@ -216,36 +216,36 @@ namespace App.Notes
             // txtInReadme is assigned here, before the stored value is decrypted into it below.
             txtInReadme = (TextBox)FindName("txtInReadme");
 
-            curValue = _ManMenu.GetSettings().GetValue("Setting", "BaiduAccount");
-            if (curValue != null && curValue != string.Empty)
+            _baiduAccount = _Manager.GetSettings().GetValue("Setting", "BaiduAccount");
+            if (_baiduAccount != null && _baiduAccount != string.Empty)
             {
-                curValue = _SecurityCore.Decrypt(PageHelper.Decode(curValue));
-                txtInReadme.Text = curValue;
+                _baiduAccount = _SecurityCore.Decrypt(PageHelper.Decode(_baiduAccount));
+                txtInReadme.Text = _baiduAccount;
             }
 
             txtInRegValue = (TextBox)FindName("txtInRegValue");
-            _useHistory = _ManMenu.GetSettings().GetValue("Setting", "BaiduAPIKey");
-            if (_useHistory != null && _useHistory != string.Empty)
+            _baiduApiKey = _Manager.GetSettings().GetValue("Setting", "BaiduAPIKey");
+            if (_baiduApiKey != null && _baiduApiKey != string.Empty)
             {
-                _useHistory = _SecurityCore.Decrypt(PageHelper.Decode(_useHistory));
-                txtInRegValue.Text = _useHistory;
+                _baiduApiKey = _SecurityCore.Decrypt(PageHelper.Decode(_baiduApiKey));
+                txtInRegValue.Text = _baiduApiKey;
             }
 
-            _useDeveloper = _ManMenu.GetSearchFilePath();
-            txtSearchFilePath.Text = _useDeveloper;
-            _logError = _ManMenu.GetSearchFile();
-            txtSearchFile.Text = _logError;
+            _searchFilePath = _Manager.GetSearchFilePath();
+            txtSearchFilePath.Text = _searchFilePath;
+            _searchFile = _Manager.GetSearchFile();
+            txtSearchFile.Text = _searchFile;
         }
 
         /// <summary>
-        /// Matches any run of non-digit characters. _Validation is true only for text made of
+        /// Matches any run of non-digit characters. IsDigitsOnly is true only for text made of
         /// digits: "7" and "" pass, while "a" and "7a" fail.
         /// </summary>
-        static readonly System.Text.RegularExpressions.Regex _Regex = new System.Text.RegularExpressions.Regex(@"[^0-9]+");
+        static readonly System.Text.RegularExpressions.Regex _NonDigits = new System.Text.RegularExpressions.Regex(@"[^0-9]+");
 
-        private static bool _Validation(string b)
+        private static bool IsDigitsOnly(string text)
         {
-            return !_Regex.IsMatch(b);
+            return !_NonDigits.IsMatch(text);
         }
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
@@ -260,14 +260,14 @@ namespace App.Notes
         {
             try
             {
-                foreach (AccountEntry f in _PowerCommands)
+                foreach (AccountEntry entry in _PowerCommands)
                 {
                     AccountEntry _Model = new AccountEntry();
-                    _Model.Command = f.Command;
-                    _Model.Remark = f.Remark;
-                    _Model.Description = f.Description;
-                    _Model.Program = f.Program;
-                    _Model.ID = f.ID;
+                    _Model.Command = entry.Command;
+                    _Model.Remark = entry.Remark;
+                    _Model.Description = entry.Description;
+                    _Model.Program = entry.Program;
+                    _Model.ID = entry.ID;
                 }
                 lstValue.ItemsSource = _PowerCommands;
                 CollectionView itemsSource = (CollectionView)CollectionViewSource.GetDefaultView(lstValue.ItemsSource);
@@ -290,9 +290,9 @@ namespace App.Notes
         /// <summary>
         /// Sends one message from the configured address to itself, using the values currently in
         /// the boxes, not the saved ones. On failure it returns false and puts the exception text
-        /// in b. It never throws.
+        /// in error. It never throws.
         /// </summary>
-        public bool TrySendTestMail(ref string b)
+        public bool TrySendTestMail(ref string error)
         {
             try
             {
@@ -317,8 +317,8 @@ namespace App.Notes
             }
             catch (Exception e)
             {
-                // When there is no inner exception, b ends with a bare newline.
-                b = e.Message + Environment.NewLine + e.InnerException?.ToString();
+                // When there is no inner exception, error ends with a bare newline.
+                error = e.Message + Environment.NewLine + e.InnerException?.ToString();
                 return false;
             }
 
@@ -361,222 +361,222 @@ namespace App.Notes
                 // off.
                 if (_Result.GetValueOrDefault() == _Result1 && _Result.HasValue)
                 {
-                    _ManMenu.GetSettings().SetValue("Setting", "IsWriteLog", "True");
-                    _ManMenu.EnableLogging();
+                    _Manager.GetSettings().SetValue("Setting", "IsWriteLog", "True");
+                    _Manager.EnableLogging();
                 }
                 else
                 {
-                    _ManMenu.GetSettings().SetValue("Setting", "IsWriteLog", "False");
-                    _ManMenu.DisableLogging();
+                    _Manager.GetSettings().SetValue("Setting", "IsWriteLog", "False");
+                    _Manager.DisableLogging();
                 }
 
                 // A rejected path is reported, but the save still continues.
-                if (!_ManMenu.GetSettings().SetValue("Setting", "SearchFolder", SearchFolder))
+                if (!_Manager.GetSettings().SetValue("Setting", "SearchFolder", SearchFolder))
                 {
                     System.Windows.MessageBox.Show("Invalid global path.", "Error", MessageBoxButton.OK, MessageBoxImage.Error);
                     txtSearch.Focus();
                     txtSearch.SelectAll();
                 }
 
-                if (!_ManMenu.GetSettings().SetValue("Setting", "SearchKey", SearchKey))
+                if (!_Manager.GetSettings().SetValue("Setting", "SearchKey", SearchKey))
                 {
                     System.Windows.MessageBox.Show("Invalid file path.", "Error", MessageBoxButton.OK, MessageBoxImage.Error);
                 }
 
-                if (!_ManMenu.GetSettings().SetValue("Setting", "SearchCommand", SearchCommand))
+                if (!_Manager.GetSettings().SetValue("Setting", "SearchCommand", SearchCommand))
                 {
                     System.Windows.MessageBox.Show("Invalid command.", "Error", MessageBoxButton.OK, MessageBoxImage.Error);
                 }
 
-                _ManMenu.GetSettings().SetValue("Setting", "SmtpServer", txtSmtpServer.Text);
-                _ManMenu.GetSettings().SetValue("Setting", "SmtpPort", txtSmtpPort.Text);
-                _ManMenu.GetSettings().SetValue("Setting", "SmtpAccount", txtHideSmtpClientAccount.Text);
-                _ManMenu.GetSettings().SetValue("Setting", "SmtpMailAccount", txtSmtpAccount.Text);
+                _Manager.GetSettings().SetValue("Setting", "SmtpServer", txtSmtpServer.Text);
+                _Manager.GetSettings().SetValue("Setting", "SmtpPort", txtSmtpPort.Text);
+                _Manager.GetSettings().SetValue("Setting", "SmtpAccount", txtHideSmtpClientAccount.Text);
+                _Manager.GetSettings().SetValue("Setting", "SmtpMailAccount", txtSmtpAccount.Text);
 
                 _Result = chkSmtpActive.IsChecked;
                 _Result1 = true;
                 if (_Result.GetValueOrDefault() == _Result1 && _Result.HasValue)
                 {
-                    this._ManMenu.GetSettings().SetValue("Setting", "SmtpActive", "True");
+                    this._Manager.GetSettings().SetValue("Setting", "SmtpActive", "True");
                 }
                 else
                 {
                     // Inactive is stored as an empty string, not "False". The loader compares only
                     // with "True".
-                    this._ManMenu.GetSettings().SetValue("Setting", "SmtpActive", string.Empty);
+                    this._Manager.GetSettings().SetValue("Setting", "SmtpActive", string.Empty);
                 }
 
                 if (!string.IsNullOrEmpty(txtIncommandSetting.Text))
                 {
-                    _ManMenu.GetSettings().SetValue("Setting", "Incommand", txtIncommandSetting.Text);
+                    _Manager.GetSettings().SetValue("Setting", "Incommand", txtIncommandSetting.Text);
                 }
                 else
                 {
-                    _ManMenu.GetSettings().SetValue("Setting", "Incommand", "$filename");
+                    _Manager.GetSettings().SetValue("Setting", "Incommand", "$filename");
                 }
 
-                string curValue, _keyroot, _inDrivebyMail, _inFiledbyKeyProvider;
+                string _baiduAccount, _searchFile, _baiduApiKey, _newPassword;
                 // The password is re-encrypted and written only when it was edited. Otherwise the
                 // stored value is left as is.
                 if (pswSmtpPassword.Password != _SmtpPassword)
                 {
-                    _inFiledbyKeyProvider = pswSmtpPassword.Password;
-                    _inFiledbyKeyProvider = PageHelper.Encode(_SecurityCore.Encrypt(_inFiledbyKeyProvider));
-                    this._ManMenu.GetSettings().SetValue("Setting", "SmtpPassword", _inFiledbyKeyProvider);
+                    _newPassword = pswSmtpPassword.Password;
+                    _newPassword = PageHelper.Encode(_SecurityCore.Encrypt(_newPassword));
+                    this._Manager.GetSettings().SetValue("Setting", "SmtpPassword", _newPassword);
                 }
 
                 _Result = rdoNotRun.IsChecked;
                 _Result1 = true;
                 if (_Result.GetValueOrDefault() == _Result1 && _Result.HasValue)
                 {
-                    _ManMenu.GetSettings().SetValue("Setting", "IsExcludeRefDir", "True");
+                    _Manager.GetSettings().SetValue("Setting", "IsExcludeRefDir", "True");
                 }
                 else
                 {
-                    _ManMenu.GetSettings().SetValue("Setting", "IsExcludeRefDir", "False");
+                    _Manager.GetSettings().SetValue("Setting", "IsExcludeRefDir", "False");
                 }
 
                 _Result = ckbShowOnlyList.IsChecked;
                 _Result1 = true;
                 if (_Result.GetValueOrDefault() == _Result1 && _Result.HasValue)
                 {
-                    _ManMenu.GetSettings().SetValue("Setting", "ShowOnlyList", "True");
+                    _Manager.GetSettings().SetValue("Setting", "ShowOnlyList", "True");
                 }
                 else
                 {
-                    _ManMenu.GetSettings().SetValue("Setting", "ShowOnlyList", "False");
+                    _Manager.GetSettings().SetValue("Setting", "ShowOnlyList", "False");
                 }
 
                 _Result = ckbCopyCommand.IsChecked;
                 _Result1 = true;
                 if (_Result.GetValueOrDefault() == _Result1 && _Result.HasValue)
                 {
-                    _ManMenu.GetSettings().SetValue("Setting", "CopyCommandDir", "True");
+                    _Manager.GetSettings().SetValue("Setting", "CopyCommandDir", "True");
                 }
                 else
                 {
-                    _ManMenu.GetSettings().SetValue("Setting", "CopyCommandDir", "False");
+                    _Manager.GetSettings().SetValue("Setting", "CopyCommandDir", "False");
                 }
 
                 _Result = ckbAllowHotKey.IsChecked;
                 _Result1 = true;
                 if (_Result.GetValueOrDefault() == _Result1 && _Result.HasValue)
                 {
-                    _ManMenu.GetSettings().SetValue("Setting", "AllowHotKey", "True");
+                    _Manager.GetSettings().SetValue("Setting", "AllowHotKey", "True");
                 }
                 else
                 {
-                    _ManMenu.GetSettings().SetValue("Setting", "AllowHotKey", "False");
+                    _Manager.GetSettings().SetValue("Setting", "AllowHotKey", "False");
                 }
 
                 _Result = ckbAllowCMD.IsChecked;
                 _Result1 = true;
                 if (_Result.GetValueOrDefault() == _Result1 && _Result.HasValue)
                 {
-                    _ManMenu.GetSettings().SetValue("Setting", "AllowCMD", "True");
+                    _Manager.GetSettings().SetValue("Setting", "AllowCMD", "True");
                 }
                 else
                 {
-                    _ManMenu.GetSettings().SetValue("Setting", "AllowCMD", "False");
+                    _Manager.GetSettings().SetValue("Setting", "AllowCMD", "False");
                 }
 
                 _Result = ckbAllowBatch.IsChecked;
                 _Result1 = true;
                 if (_Result.GetValueOrDefault() == _Result1 && _Result.HasValue)
                 {
-                    _ManMenu.GetSettings().SetValue("Setting", "AllowBatch", "True");
+                    _Manager.GetSettings().SetValue("Setting", "AllowBatch", "True");
                 }
                 else
                 {
-                    _ManMenu.GetSettings().SetValue("Setting", "AllowBatch", "False");
+                    _Manager.GetSettings().SetValue("Setting", "AllowBatch", "False");
                 }
 
                 _Result = ckbRunAdmin.IsChecked;
                 _Result1 = true;
                 if (_Result.GetValueOrDefault() == _Result1 && _Result.HasValue)
                 {
-                    _ManMenu.GetSettings().SetValue("Setting", "RunByAdmin", "True");
+                    _Manager.GetSettings().SetValue("Setting", "RunByAdmin", "True");
                 }
                 else
                 {
-                    _ManMenu.GetSettings().SetValue("Setting", "RunByAdmin", "False");
+                    _Manager.GetSettings().SetValue("Setting", "RunByAdmin", "False");
                 }
 
                 // The manager's list is rebuilt from the working copy. Removed entries are then
                 // added after it. Those were cloned after SetDeleted(true), so they go to
                 // WriteEntries carrying that flag.
-                _ManMenu.Entries.Clear();
-                foreach (AccountEntry f in _PowerCommands)
+                _Manager.Entries.Clear();
+                foreach (AccountEntry entry in _PowerCommands)
                 {
-                    _ManMenu.Entries.Add(f.Clone());
+                    _Manager.Entries.Add(entry.Clone());
                 }
 
-                foreach (AccountEntry f in _DeleteList)
+                foreach (AccountEntry entry in _DeleteList)
                 {
-                    _ManMenu.Entries.Add(f.Clone());
+                    _Manager.Entries.Add(entry.Clone());
                 }
 
                 // Entries are written before the remaining settings are stored and before the
                 // final Save call.
-                _ManMenu.GetSettings().WriteEntries(_ManMenu);
+                _Manager.GetSettings().WriteEntries(_Manager);
 
                 // Empty fields store an empty string, so the loader skips decryption for them.
                 // Non-empty fields are encrypted and then encoded.
-                curValue = txtInReadme.Text;
-                if (!string.IsNullOrEmpty(curValue))
+                _baiduAccount = txtInReadme.Text;
+                if (!string.IsNullOrEmpty(_baiduAccount))
                 {
-                    curValue = PageHelper.Encode(_SecurityCore.Encrypt(curValue));
-                    this._ManMenu.GetSettings().SetValue("Setting", "BaiduAccount", curValue);
+                    _baiduAccount = PageHelper.Encode(_SecurityCore.Encrypt(_baiduAccount));
+                    this._Manager.GetSettings().SetValue("Setting", "BaiduAccount", _baiduAccount);
                 }
                 else
                 {
-                    this._ManMenu.GetSettings().SetValue("Setting", "BaiduAccount", string.Empty);
+                    this._Manager.GetSettings().SetValue("Setting", "BaiduAccount", string.Empty);
                 }
 
-                _inDrivebyMail = txtInRegValue.Text;
-                if (!string.IsNullOrEmpty(_inDrivebyMail))
+                _baiduApiKey = txtInRegValue.Text;
+                if (!string.IsNullOrEmpty(_baiduApiKey))
                 {
-                    _inDrivebyMail = PageHelper.Encode(_SecurityCore.Encrypt(_inDrivebyMail));
-                    this._ManMenu.GetSettings().SetValue("Setting", "BaiduAPIKey", _inDrivebyMail);
+                    _baiduApiKey = PageHelper.Encode(_SecurityCore.Encrypt(_baiduApiKey));
+                    this._Manager.GetSettings().SetValue("Setting", "BaiduAPIKey", _baiduApiKey);
                 }
                 else
                 {
-                    this._ManMenu.GetSettings().SetValue("Setting", "BaiduAPIKey", string.Empty);
+                    this._Manager.GetSettings().SetValue("Setting", "BaiduAPIKey", string.Empty);
                 }
 
                 // This path is stored encrypted under InRegKey. The next field (Inkey) is stored
                 // as plain text.
-                _keyroot = txtSearchFilePath.Text;
-                if (!string.IsNullOrEmpty(_keyroot))
+                _searchFile = txtSearchFilePath.Text;
+                if (!string.IsNullOrEmpty(_searchFile))
                 {
-                    _keyroot = PageHelper.Encode(_SecurityCore.Encrypt(_keyroot));
-                    this._ManMenu.GetSettings().SetValue("Setting", "InRegKey", _keyroot);
+                    _searchFile = PageHelper.Encode(_SecurityCore.Encrypt(_searchFile));
+                    this._Manager.GetSettings().SetValue("Setting", "InRegKey", _searchFile);
                 }
                 else
                 {
-                    this._ManMenu.GetSettings().SetValue("Setting", "InRegKey", string.Empty);
+                    this._Manager.GetSettings().SetValue("Setting", "InRegKey", string.Empty);
                 }
 
-                _keyroot = txtSearchFile.Text;
-                if (!string.IsNullOrEmpty(_keyroot))
+                _searchFile = txtSearchFile.Text;
+                if (!string.IsNullOrEmpty(_searchFile))
                 {
-                    this._ManMenu.GetSettings().SetValue("Setting", "Inkey", _keyroot);
+                    this._Manager.GetSettings().SetValue("Setting", "Inkey", _searchFile);
                 }
                 else
                 {
-                    this._ManMenu.GetSettings().SetValue("Setting", "Inkey", string.Empty);
+                    this._Manager.GetSettings().SetValue("Setting", "Inkey", string.Empty);
                 }
 
                 // The order matters here. Persist first, then reload entries from the store, then
                 // rebuild the menu from them, then close.
-                _ManMenu.GetSettings().Save();
-                _ManMenu.GetEntryStore().Load(_ManMenu);
-                _ManMenu.RefreshMenu();
+                _Manager.GetSettings().Save();
+                _Manager.GetEntryStore().Load(_Manager);
+                _Manager.RefreshMenu();
                 Close();
             }
-            catch (Exception f)
+            catch (Exception ex)
             {
-                System.Windows.MessageBox.Show("An error occurred while saving the data." + f.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+                System.Windows.MessageBox.Show("An error occurred while saving the data." + ex.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
@@ -622,10 +622,10 @@ namespace App.Notes
         {
             System.Windows.Input.Mouse.OverrideCursor = System.Windows.Input.Cursors.Wait;
 
-            string _rolldbyMailRemarks = string.Empty;
-            if (!TrySendTestMail(ref _rolldbyMailRemarks))
+            string _error = string.Empty;
+            if (!TrySendTestMail(ref _error))
             {
-                System.Windows.MessageBox.Show("Failed to send the email.\r\n" + _rolldbyMailRemarks, "Send Test Mail", MessageBoxButton.OK, MessageBoxImage.Error);
+                System.Windows.MessageBox.Show("Failed to send the email.\r\n" + _error, "Send Test Mail", MessageBoxButton.OK, MessageBoxImage.Error);
             }
             else
             {
@@ -808,7 +808,7 @@ namespace App.Notes
 
         private void btnHomepage_Click(object sender, RoutedEventArgs e)
         {
-            ProjectManager.OpenUrl(_ManMenu.AppInfo.GetHomepage() + "/wiki");
+            ProjectManager.OpenUrl(_Manager.AppInfo.GetHomepage() + "/wiki");
         }
 
         /// <summary>
@@ -816,7 +816,7 @@ namespace App.Notes
         /// </summary>
         private void txtSmtpPort_PreviewTextInput(object sender, TextCompositionEventArgs e)
         {
-            if (!_Validation(e.Text))
+            if (!IsDigitsOnly(e.Text))
                 e.Handled = true;
         }
     }
