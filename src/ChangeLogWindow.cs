@@ -77,10 +77,10 @@ public sealed partial class ChangeLogWindow : Window
             {
                 Entries.Clear();
             }
-            XDocument xDocument = projectManager.GetSettings().ReadChangeLog();
+            XDocument changeLog = projectManager.GetSettings().ReadChangeLog();
             // Every element that has children is treated as a parent, so entries are taken from
             // each nesting level, not just the root.
-            foreach (XElement parent in xDocument.Descendants())
+            foreach (XElement parent in changeLog.Descendants())
             {
                 if (!parent.HasElements)
                 {
@@ -205,21 +205,20 @@ public sealed partial class ChangeLogWindow : Window
 
     private void ShowSelectedEntry()
     {
-        ChangeEntry obj = null;
-        obj = (ChangeEntry)entryList.Items[entryList.SelectedIndex];
+        ChangeEntry entry = (ChangeEntry)entryList.Items[entryList.SelectedIndex];
         string value = string.Empty;
         reportWriter.AddLine(ref value, StringResolver.zg(-1291555597));
-        reportWriter.AddLine(ref value, StringResolver.zg(-1291533622) + obj.xi + StringResolver.zg(-1291533690));
+        reportWriter.AddLine(ref value, StringResolver.zg(-1291533622) + entry.xi + StringResolver.zg(-1291533690));
         reportWriter.AddRule(ref value);
         // DateTime.Parse throws on an unparsable xl; from the double-click path this is swallowed
         // and no report opens.
-        DateTime dateTime = DateTime.Parse(obj.xl);
-        reportWriter.AddRow(ref value, StringResolver.zg(-1291534857), obj.xj, string.Empty, StringResolver.zg(-1291532716), StringResolver.zg(-1291533494));
-        reportWriter.AddRow(ref value, StringResolver.zg(-1291533475), obj.xk, string.Empty, StringResolver.zg(-1291532716), StringResolver.zg(-1291533494));
+        DateTime dateTime = DateTime.Parse(entry.xl);
+        reportWriter.AddRow(ref value, StringResolver.zg(-1291534857), entry.xj, string.Empty, StringResolver.zg(-1291532716), StringResolver.zg(-1291533494));
+        reportWriter.AddRow(ref value, StringResolver.zg(-1291533475), entry.xk, string.Empty, StringResolver.zg(-1291532716), StringResolver.zg(-1291533494));
         reportWriter.AddRow(ref value, StringResolver.zg(-1291533558), dateTime.ToLongDateString(), StringResolver.zg(-1291533509), StringResolver.zg(-1291532716), StringResolver.zg(-1291533494));
-        reportWriter.AddRow(ref value, StringResolver.zg(-1291555495), obj.xm, StringResolver.zg(-1291533509), StringResolver.zg(-1291532716), StringResolver.zg(-1291533494));
+        reportWriter.AddRow(ref value, StringResolver.zg(-1291555495), entry.xm, StringResolver.zg(-1291533509), StringResolver.zg(-1291532716), StringResolver.zg(-1291533494));
         reportWriter.AddLine(ref value);
-        reportWriter.AddLine(ref value, StringResolver.zg(-1291555510) + obj.xo);
+        reportWriter.AddLine(ref value, StringResolver.zg(-1291555510) + entry.xo);
         // Marker strings used for filtering in LoadEntries are removed or replaced before the HTML
         // is shown.
         ShowReport(value.Replace(StringResolver.zg(-1291533351), StringResolver.zg(-1291523532)).Replace(StringResolver.zg(-1291532357), string.Empty).Replace(StringResolver.zg(-1291533217), string.Empty));

@@ -40,7 +40,7 @@ public sealed partial class MainWindow : Window
     {
         if (ProjectCombo.SelectedItem != null)
         {
-            manager.m_SelectedProject = ProjectCombo.SelectedItem;
+            manager.m_SelectedProject = (ProjectInfo)ProjectCombo.SelectedItem;
             manager.m_SelectedProjectComboIndex = ProjectCombo.SelectedIndex;
             manager.ShowNote();
             manager.ShowTitle();

@@ -67,11 +67,11 @@ public sealed partial class NoteEditorWindow : Window
         {
             NoteBox.SpellCheck.IsEnabled = false;
         }
-        ProjectInfo m_SelectedProject = (ProjectInfo)projectManager.m_SelectedProject;
+        ProjectInfo project = projectManager.m_SelectedProject;
         string value = string.Empty;
         // If nothing is stored for this project, value stays empty and the check box keeps its
         // XAML default.
-        projectManager.GetSettings().ReadAttribute(StringResolver.zg(-1291522653), m_SelectedProject.Key(), StringResolver.zg(-1291523448), ref value);
+        projectManager.GetSettings().ReadAttribute(StringResolver.zg(-1291522653), project.Key(), StringResolver.zg(-1291523448), ref value);
         if (!string.IsNullOrEmpty(value))
         {
             if (value.ToUpper().Equals(StringResolver.zg(-1291518597)))
@@ -109,30 +109,30 @@ public sealed partial class NoteEditorWindow : Window
     /// </summary>
     public void SaveNote()
     {
-        ProjectInfo m_SelectedProject = (ProjectInfo)projectManager.m_SelectedProject;
+        ProjectInfo project = projectManager.m_SelectedProject;
         if (projectManager.IsEmpty(NoteBox))
         {
             projectManager.BackupValue(StringResolver.zg(-1291523374), noteText);
-            projectManager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), projectId, StringResolver.zg(-1291523374), string.Empty, (ProfileOptions)null);
-            m_SelectedProject.Note(string.Empty);
-            projectManager.m_SelectedProject = m_SelectedProject;
+            projectManager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), projectId, StringResolver.zg(-1291523374), string.Empty, null);
+            project.Note(string.Empty);
+            projectManager.m_SelectedProject = project;
         }
         else
         {
             projectManager.SaveDocument(StringResolver.zg(-1291523374), ref noteText, NoteBox);
-            projectManager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), projectId, StringResolver.zg(-1291523374), noteText, (ProfileOptions)null);
-            m_SelectedProject.Note(noteText);
-            projectManager.m_SelectedProject = m_SelectedProject;
+            projectManager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), projectId, StringResolver.zg(-1291523374), noteText, null);
+            project.Note(noteText);
+            projectManager.m_SelectedProject = project;
         }
     }
 
     private void Window_Loaded(object sender, RoutedEventArgs e)
     {
-        ProjectInfo obj = (ProjectInfo)projectManager.m_SelectedProject;
-        if (obj != null)
+        ProjectInfo project = projectManager.m_SelectedProject;
+        if (project != null)
         {
-            projectId = obj.Key();
-            noteText = obj.Note();
+            projectId = project.Key();
+            noteText = project.Note();
             projectManager.LoadDocument(StringResolver.zg(-1291523374), noteText, ref NoteBox, noteContext);
         }
         isLoading = false;
@@ -251,7 +251,7 @@ public sealed partial class NoteEditorWindow : Window
     /// </summary>
     private void SavePinState(string value)
     {
-        string selectedProjectId = ((ProjectInfo)projectManager.m_SelectedProject).Key();
-        projectManager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), selectedProjectId, StringResolver.zg(-1291523448), value, (ProfileOptions)null);
+        string selectedProjectId = projectManager.m_SelectedProject.Key();
+        projectManager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), selectedProjectId, StringResolver.zg(-1291523448), value, null);
     }
 }

@@ -179,17 +179,14 @@ public sealed class ProfileEditorWindow : Window, IComponentConnector
 				manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523357), profile.GitPreferences, null);
 				manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523435), profile.GlobalGitOption(), null);
 				manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523448), profile.PinState(), null);
+				foreach (ProfileEntry entry in list)
 				{
-					foreach (ProfileEntry entry in list)
+					if (entry.Key.Replace('_', ' ') == profile.OriginalName())
 					{
-						if (entry.Key.Replace('_', ' ') == profile.OriginalName())
-						{
-							manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523374), entry.Note, null);
-						}
+						manager.GetSettings().WriteAttribute(StringResolver.zg(-1291522653), name, StringResolver.zg(-1291523374), entry.Note, null);
 					}
-					profile.OriginalName(profile.Name);
-					continue;
 				}
+				profile.OriginalName(profile.Name);
 			}
 		}
 		if (hasChanges)
@@ -315,7 +312,6 @@ public sealed class ProfileEditorWindow : Window, IComponentConnector
 		base.Visibility = Visibility.Hidden;
 		dialog.ShowDialog();
 		base.Visibility = Visibility.Visible;
-		_ = profile.Default;
 		bool? dialogResult = dialog.DialogResult;
 		if (!dialogResult.HasValue || dialogResult == true)
 		{
@@ -458,7 +454,7 @@ public sealed class ProfileEditorWindow : Window, IComponentConnector
 	private async void LoadProfiles()
 	{
 		string activeProject = string.Empty;
-		ProjectInfo selectedProject = (ProjectInfo)this.manager.m_SelectedProject;
+		ProjectInfo selectedProject = this.manager.m_SelectedProject;
 		if (selectedProject != null)
 		{
 			activeProject = selectedProject.ProjectName;

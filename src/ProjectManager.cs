@@ -29,10 +29,7 @@ public sealed class ProjectManager
 
     private TextWriterTraceListener logListener;
 
-    /// <summary>
-    /// The chosen project, a ProjectInfo.
-    /// </summary>
-    public object m_SelectedProject;
+    public ProjectInfo m_SelectedProject;
 
     public int m_SelectedTabIndex;
 
@@ -80,7 +77,7 @@ public sealed class ProjectManager
     /// </summary>
     public void LoadProjects()
     {
-        string chosen = ((ProjectInfo)m_SelectedProject)?.Key();
+        string chosen = m_SelectedProject?.Key();
         List<ProfileEntry> profiles = settings.ReadProfiles();
         Projects = profiles.Select(p => new ProjectInfo(p.Key, p.Note)).ToList();
         int index = profiles.FindIndex(p => p.Key == chosen);
@@ -246,7 +243,7 @@ public sealed class ProjectManager
         MainWindow window = GetMainWindow();
         if (window != null)
         {
-            object chosen = m_SelectedProject;
+            ProjectInfo chosen = m_SelectedProject;
             window.ProjectCombo.ItemsSource = Projects;
             window.ProjectCombo.SelectedItem = chosen;
         }
@@ -260,7 +257,7 @@ public sealed class ProjectManager
         MainWindow window = GetMainWindow();
         if (window != null)
         {
-            LoadDocument(StringResolver.zg(-1291523374), ((ProjectInfo)m_SelectedProject)?.Note() ?? string.Empty, ref window.NoteView, string.Empty);
+            LoadDocument(StringResolver.zg(-1291523374), m_SelectedProject?.Note() ?? string.Empty, ref window.NoteView, string.Empty);
         }
     }
 
@@ -281,7 +278,7 @@ public sealed class ProjectManager
         MainWindow window = GetMainWindow();
         if (window != null)
         {
-            ProjectInfo project = (ProjectInfo)m_SelectedProject;
+            ProjectInfo project = m_SelectedProject;
             window.Title = project == null ? "Notes" : "Notes - " + project.ProjectName;
         }
     }

@@ -5,13 +5,13 @@ namespace App.Notes
 {
     public sealed partial class ResultDialog : Window
     {
-        public ResultDialog(UsageInfo index)
+        public ResultDialog(UsageInfo usage)
         {
             InitializeComponent();
             // Shows the raw count above the percentage line.
-            countText.Text = index.GetCount().ToString();
+            countText.Text = usage.GetCount().ToString();
             messageText.Text = 
-                FormatMessage(index.GetPercentage()).ToString();
+                FormatMessage(usage.GetPercentage());
         }
 
         private void OnCloseClick(object sender, RoutedEventArgs e)

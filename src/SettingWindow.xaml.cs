@@ -270,7 +270,7 @@ namespace App.Notes
                     _Model.ID = entry.ID;
                 }
                 lstValue.ItemsSource = _PowerCommands;
-                CollectionView itemsSource = (CollectionView)CollectionViewSource.GetDefaultView(lstValue.ItemsSource);
+                ICollectionView itemsSource = CollectionViewSource.GetDefaultView(lstValue.ItemsSource);
                 if (itemsSource != null)
                 {
                     itemsSource.SortDescriptions.Add(new SortDescription("IllIiIiiliII", System.ComponentModel.ListSortDirection.Ascending));
@@ -341,8 +341,6 @@ namespace App.Notes
                 System.Windows.MessageBox.Show("The file does not exist.", "Error", MessageBoxButton.OK, MessageBoxImage.Error);
             }
 
-            bool _Result1;
-            bool? _Result;
             PageHelper _SecurityCore = new PageHelper();
             try
             {
@@ -355,11 +353,9 @@ namespace App.Notes
                     return;
                 }
 
-                _Result = ckbSmtpEnableLog.IsChecked;
-                _Result1 = true;
                 // This test is true only when the box is checked. Both null and false count as
                 // off.
-                if (_Result.GetValueOrDefault() == _Result1 && _Result.HasValue)
+                if (ckbSmtpEnableLog.IsChecked == true)
                 {
                     _Manager.GetSettings().SetValue("Setting", "IsWriteLog", "True");
                     _Manager.EnableLogging();
@@ -393,9 +389,7 @@ namespace App.Notes
                 _Manager.GetSettings().SetValue("Setting", "SmtpAccount", txtHideSmtpClientAccount.Text);
                 _Manager.GetSettings().SetValue("Setting", "SmtpMailAccount", txtSmtpAccount.Text);
 
-                _Result = chkSmtpActive.IsChecked;
-                _Result1 = true;
-                if (_Result.GetValueOrDefault() == _Result1 && _Result.HasValue)
+                if (chkSmtpActive.IsChecked == true)
                 {
                     this._Manager.GetSettings().SetValue("Setting", "SmtpActive", "True");
                 }
@@ -425,9 +419,7 @@ namespace App.Notes
                     this._Manager.GetSettings().SetValue("Setting", "SmtpPassword", _newPassword);
                 }
 
-                _Result = rdoNotRun.IsChecked;
-                _Result1 = true;
-                if (_Result.GetValueOrDefault() == _Result1 && _Result.HasValue)
+                if (rdoNotRun.IsChecked == true)
                 {
                     _Manager.GetSettings().SetValue("Setting", "IsExcludeRefDir", "True");
                 }
@@ -436,9 +428,7 @@ namespace App.Notes
                     _Manager.GetSettings().SetValue("Setting", "IsExcludeRefDir", "False");
                 }
 
-                _Result = ckbShowOnlyList.IsChecked;
-                _Result1 = true;
-                if (_Result.GetValueOrDefault() == _Result1 && _Result.HasValue)
+                if (ckbShowOnlyList.IsChecked == true)
                 {
                     _Manager.GetSettings().SetValue("Setting", "ShowOnlyList", "True");
                 }
@@ -447,9 +437,7 @@ namespace App.Notes
                     _Manager.GetSettings().SetValue("Setting", "ShowOnlyList", "False");
                 }
 
-                _Result = ckbCopyCommand.IsChecked;
-                _Result1 = true;
-                if (_Result.GetValueOrDefault() == _Result1 && _Result.HasValue)
+                if (ckbCopyCommand.IsChecked == true)
                 {
                     _Manager.GetSettings().SetValue("Setting", "CopyCommandDir", "True");
                 }
@@ -458,9 +446,7 @@ namespace App.Notes
                     _Manager.GetSettings().SetValue("Setting", "CopyCommandDir", "False");
                 }
 
-                _Result = ckbAllowHotKey.IsChecked;
-                _Result1 = true;
-                if (_Result.GetValueOrDefault() == _Result1 && _Result.HasValue)
+                if (ckbAllowHotKey.IsChecked == true)
                 {
                     _Manager.GetSettings().SetValue("Setting", "AllowHotKey", "True");
                 }
@@ -469,9 +455,7 @@ namespace App.Notes
                     _Manager.GetSettings().SetValue("Setting", "AllowHotKey", "False");
                 }
 
-                _Result = ckbAllowCMD.IsChecked;
-                _Result1 = true;
-                if (_Result.GetValueOrDefault() == _Result1 && _Result.HasValue)
+                if (ckbAllowCMD.IsChecked == true)
                 {
                     _Manager.GetSettings().SetValue("Setting", "AllowCMD", "True");
                 }
@@ -480,9 +464,7 @@ namespace App.Notes
                     _Manager.GetSettings().SetValue("Setting", "AllowCMD", "False");
                 }
 
-                _Result = ckbAllowBatch.IsChecked;
-                _Result1 = true;
-                if (_Result.GetValueOrDefault() == _Result1 && _Result.HasValue)
+                if (ckbAllowBatch.IsChecked == true)
                 {
                     _Manager.GetSettings().SetValue("Setting", "AllowBatch", "True");
                 }
@@ -491,9 +473,7 @@ namespace App.Notes
                     _Manager.GetSettings().SetValue("Setting", "AllowBatch", "False");
                 }
 
-                _Result = ckbRunAdmin.IsChecked;
-                _Result1 = true;
-                if (_Result.GetValueOrDefault() == _Result1 && _Result.HasValue)
+                if (ckbRunAdmin.IsChecked == true)
                 {
                     _Manager.GetSettings().SetValue("Setting", "RunByAdmin", "True");
                 }
@@ -585,13 +565,11 @@ namespace App.Notes
         /// </summary>
         private void btnHmailServer_Click(object sender, EventArgs e)
         {
-            bool _Result2 = true;
             Microsoft.Win32.OpenFileDialog _OpenFileDialog = new Microsoft.Win32.OpenFileDialog();
             _OpenFileDialog.Filter = "All Files (*.*) | *.*";
             _OpenFileDialog.FilterIndex = 2;
             _OpenFileDialog.RestoreDirectory = true;
-            bool? _Result1 = _OpenFileDialog.ShowDialog();
-            if (_Result1.GetValueOrDefault() == _Result2 && _Result1.HasValue)
+            if (_OpenFileDialog.ShowDialog() == true)
             {
                 txtSearchKey.Text = _OpenFileDialog.FileName;
             }
@@ -602,13 +580,11 @@ namespace App.Notes
         /// </summary>
         private void btnSearchFilePath_Click(object sender, EventArgs e)
         {
-            bool _Result2 = true;
             Microsoft.Win32.OpenFileDialog _OpenFileDialog = new Microsoft.Win32.OpenFileDialog();
             _OpenFileDialog.Filter = "Folder (*.*)|*.*";
             _OpenFileDialog.FilterIndex = 2;
             _OpenFileDialog.RestoreDirectory = true;
-            bool? _Result1 = _OpenFileDialog.ShowDialog();
-            if (_Result1.GetValueOrDefault() == _Result2 && _Result1.HasValue)
+            if (_OpenFileDialog.ShowDialog() == true)
             {
                 txtSearch.Text = _OpenFileDialog.FileName;
             }
@@ -658,7 +634,7 @@ namespace App.Notes
             _Model.SetAdded(true);
             _PowerCommands.Add(_Model);
 
-            ((CollectionView)CollectionViewSource.GetDefaultView(lstValue.ItemsSource)).SortDescriptions.Add(new SortDescription("IllIiIiiliII", System.ComponentModel.ListSortDirection.Ascending));
+            CollectionViewSource.GetDefaultView(lstValue.ItemsSource).SortDescriptions.Add(new SortDescription("IllIiIiiliII", System.ComponentModel.ListSortDirection.Ascending));
 
             this.ClearEntryFields();
         }
@@ -710,7 +686,7 @@ namespace App.Notes
             }
 
             _PowerCommands.RemoveAt(_Index);
-            ((CollectionView)CollectionViewSource.GetDefaultView(lstValue.ItemsSource)).SortDescriptions.Add(new SortDescription("IllIiIiiliII", System.ComponentModel.ListSortDirection.Ascending));
+            CollectionViewSource.GetDefaultView(lstValue.ItemsSource).SortDescriptions.Add(new SortDescription("IllIiIiiliII", System.ComponentModel.ListSortDirection.Ascending));
 
             this.ClearEntryFields();
         }

@@ -12,14 +12,14 @@ namespace App.Notes
     {
         private WebBrowser contentBrowser;
         public ProjectManager Launcher;
-        public HtmlViewerWindow(ProjectManager index, string szContents, string caption)
+        public HtmlViewerWindow(ProjectManager manager, string szContents, string caption)
         {
             // Any failure while building the window is swallowed, leaving it partly set up but
             // still showable.
             try
             {
                 InitializeComponent();
-                this.Launcher = index;
+                this.Launcher = manager;
                 this.Title = caption;
                 contentBrowser = (WebBrowser)FindName("htmlView");
                 contentBrowser.Focus();

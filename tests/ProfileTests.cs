@@ -132,7 +132,7 @@ public class ProfileTests
     {
         ProjectManager manager = new ProjectManager(path);
         manager.LoadProjects();
-        return manager.Projects.Select(p => p.Key()).Append(((ProjectInfo)manager.m_SelectedProject).Key()).ToList();
+        return manager.Projects.Select(p => p.Key()).Append(manager.m_SelectedProject.Key()).ToList();
     }
 
     [Fact]
@@ -178,16 +178,16 @@ public class ProfileTests
             manager.GetSettings().SetValue(Section, name, "/" + name);
         }
         manager.LoadProjects();
-        Assert.Equal("One", ((ProjectInfo)manager.m_SelectedProject).Key());
+        Assert.Equal("One", manager.m_SelectedProject.Key());
 
         manager.GetSettings().WriteAttribute(Section, "Two", Attribute(-1291523329), Yes, null);
         manager.m_SelectedProject = manager.Projects[2];
         manager.LoadProjects();
-        Assert.Equal("Three", ((ProjectInfo)manager.m_SelectedProject).Key());
+        Assert.Equal("Three", manager.m_SelectedProject.Key());
 
         manager.ClearSelectedProject();
         manager.LoadProjects();
-        Assert.Equal("Two", ((ProjectInfo)manager.m_SelectedProject).Key());
+        Assert.Equal("Two", manager.m_SelectedProject.Key());
     }
 
     [Fact]
@@ -199,18 +199,18 @@ public class ProfileTests
         manager.LoadProjects();
 
         // NoteEditorWindow.SaveNote with text in the box, then SavePinState from the check box.
-        ProjectInfo project = (ProjectInfo)manager.m_SelectedProject;
+        ProjectInfo project = manager.m_SelectedProject;
         string note = "<Section><Paragraph>Call <Hyperlink NavigateUri=\"https://example.com\">back</Hyperlink></Paragraph></Section>";
-        manager.GetSettings().WriteAttribute(Section, project.Key(), Attribute(-1291523374), note, (ProfileOptions)null);
+        manager.GetSettings().WriteAttribute(Section, project.Key(), Attribute(-1291523374), note, null);
         project.Note(note);
         manager.m_SelectedProject = project;
-        manager.GetSettings().WriteAttribute(Section, ((ProjectInfo)manager.m_SelectedProject).Key(), Attribute(-1291523448), Yes, (ProfileOptions)null);
+        manager.GetSettings().WriteAttribute(Section, manager.m_SelectedProject.Key(), Attribute(-1291523448), Yes, null);
         manager.GetSettings().Save();
 
         ProjectManager reopened = new ProjectManager(path);
         reopened.LoadProjects();
-        Assert.Equal("My Repo", ((ProjectInfo)reopened.m_SelectedProject).ProjectName);
-        Assert.Equal(note, ((ProjectInfo)reopened.m_SelectedProject).Note());
+        Assert.Equal("My Repo", reopened.m_SelectedProject.ProjectName);
+        Assert.Equal(note, reopened.m_SelectedProject.Note());
         string pin = string.Empty;
         reopened.GetSettings().ReadAttribute(Section, "My_Repo", Attribute(-1291523448), ref pin);
         Assert.Equal(Yes, pin);
@@ -220,7 +220,7 @@ public class ProfileTests
 
         // SaveNote with an empty box: the cleared note is kept aside first.
         reopened.BackupValue(Attribute(-1291523374), note);
-        reopened.GetSettings().WriteAttribute(Section, "My_Repo", Attribute(-1291523374), string.Empty, (ProfileOptions)null);
+        reopened.GetSettings().WriteAttribute(Section, "My_Repo", Attribute(-1291523374), string.Empty, null);
         Assert.Equal(string.Empty, reopened.GetSettings().ReadProfiles()[0].Note);
         Assert.Equal(note, reopened.GetSettings().GetValue("Backup", Attribute(-1291523374)));
     }
