@@ -65,7 +65,6 @@ namespace App.Notes
                 }
             }
             nameBox.Focus();
-            nameBox.Focus();
             // Selects the whole name so typing replaces it.
             nameBox.SelectionStart = 0;
             nameBox.SelectionLength = nameBox.Text.Length;
@@ -135,8 +134,8 @@ namespace App.Notes
                     // && binds tighter than ||, so a Normal state rejects every match and a
                     // Maximized state rejects it only when the original name differs from the box
                     // text.
-                    if (profile.ShowState().ToString().Equals("Normal") || 
-                        profile.ShowState().ToString().Equals("Maximized") && 
+                    if (profile.ShowState().Equals("Normal") || 
+                        profile.ShowState().Equals("Maximized") && 
                         !profile.OriginalName().Equals(nameBox.Text))
                     {
                         MessageBox.Show("The name" + 

@@ -260,15 +260,6 @@ namespace App.Notes
         {
             try
             {
-                foreach (AccountEntry entry in _PowerCommands)
-                {
-                    AccountEntry _Model = new AccountEntry();
-                    _Model.Command = entry.Command;
-                    _Model.Remark = entry.Remark;
-                    _Model.Description = entry.Description;
-                    _Model.Program = entry.Program;
-                    _Model.ID = entry.ID;
-                }
                 lstValue.ItemsSource = _PowerCommands;
                 ICollectionView itemsSource = CollectionViewSource.GetDefaultView(lstValue.ItemsSource);
                 if (itemsSource != null)
