@@ -3,7 +3,7 @@ namespace App.Notes;
 /// <summary>
 /// One entry of the change log. The getters xi to xo read the same values as the properties:
 /// xi the entry's name, xj its project, xk its category, xl its date, xm its time, and xo the
-/// text that xs set. The constructor's source is not kept: nothing reads it.
+/// text that SetText set. The constructor's source is not kept: nothing reads it.
 /// </summary>
 public sealed class ChangeEntry
 {
@@ -50,7 +50,7 @@ public sealed class ChangeEntry
 
     public string xo => text;
 
-    public void xs(string value)
+    public void SetText(string value)
     {
         text = value;
     }

@@ -143,7 +143,7 @@ public sealed partial class ChangeLogWindow : Window
                     // Runs for every element, whether or not it was added above.
                     if (element.Attribute(StringResolver.zg(-1291523532)) != null)
                     {
-                        item.xs(element.Attribute(StringResolver.zg(-1291523532)).Value);
+                        item.SetText(element.Attribute(StringResolver.zg(-1291523532)).Value);
                     }
                     if (element.Attribute(StringResolver.zg(-1291522644)) != null)
                     {

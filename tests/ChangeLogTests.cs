@@ -34,7 +34,7 @@ public class ChangeLogTests
         entry.l1lilliIililI = "Crash on start";
         entry.Date = "2026-12-01";
         entry.Time = "10:30";
-        entry.xs("Fixed the start");
+        entry.SetText("Fixed the start");
         ReportWriter reportWriter = new ReportWriter();
         string value = string.Empty;
         reportWriter.AddLine(ref value, Text(-1291555597));
