@@ -1,7 +1,7 @@
-// Stand-in for the translation web service that TextTransformer.Transform calls, compiled into the tests
-// only. It listens on 127.0.0.1, checks each request's sign (MD5 of appid+q+salt+key) with the app
-// id and key it was given, and answers in the service's reply format: the source text back as its
-// translation, one item a line, or the service's error answer (54001) for a bad sign.
+// Stand-in for the translation web service that TextTransformer.Transform calls, compiled into the
+// tests only. It listens on 127.0.0.1, checks each request's sign (MD5 of appid+q+salt+key) with the
+// app id and key it was given, and answers in the service's reply format: the source text back as
+// its translation, one item a line, or the service's error answer (54001) for a bad sign.
 using System;
 using System.IO;
 using System.Linq;
