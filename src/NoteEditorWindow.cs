@@ -104,8 +104,8 @@ public sealed partial class NoteEditorWindow : Window
 
     /// <summary>
     /// Writes the note both to settings under projectId and onto the selected project. When
-    /// IsEmpty(NoteBox) returns true, the stored note is replaced with an empty string rather than the
-    /// box content.
+    /// IsEmpty(NoteBox) returns true, the stored note is replaced with an empty string rather than
+    /// the box content.
     /// </summary>
     public void SaveNote()
     {

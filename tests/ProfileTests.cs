@@ -149,8 +149,8 @@ public class ProfileTests
         Assert.Equal(new[] { "Alpha_One", "Beta", "Alpha_One" }, Reload(path));
         Assert.Equal("-c", manager.GetSettings().ReadProfiles()[1].GlobalGitOption);
 
-        // Edit_Click: the name before the edit is kept with OriginalName; a second save in the same window
-        // keeps the values that only the edit carries over.
+        // Edit_Click: the name before the edit is kept with OriginalName; a second save in the same
+        // window keeps the values that only the edit carries over.
         manager.GetSettings().WriteAttribute(Section, "Alpha_One", Attribute(-1291523411), "first", null);
         manager.GetSettings().WriteAttribute(Section, "Alpha_One", Attribute(-1291539705), "second", null);
         List<ProfileItem> items = Open(manager);
